@@ -1,0 +1,289 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Holoville.HOTween;
+using Holoville.HOTween.Core;
+using Holoville.HOTween.Plugins;
+using Holoville.HOTween.Plugins.Core;
+
+public class BossSpitter : Boss {
+	
+	private float beamShootRate;
+	
+	private float beamTimeBetweenSpawns;
+	
+	private float fireballShootRateP1 = 2.7f;
+	
+	private float fireballShootRateP2 = 2.25f;
+	
+	private float fireballShootRateP3 = 2f;
+	
+	private int fireballAmountP1 = 9;
+	
+	private int fireballAmountP2 = 14;
+	
+	private int fireballAmountP3 = 17;
+	
+	private int fireballAmount;
+	
+	private float fireballTimeBetweenSpawns = 0.05f;
+	
+	private float beamShootRateP1 = 6.25f;
+	
+	private float beamShootRateP2 = 5.65f;
+	
+	private float beamShootRateP3 = 5.15f;
+	
+	private float beamTimeBetweenSpawnsP1 = 0.7f;
+	
+	private float beamTimeBetweenSpawnsP2 = 0.6f;
+	
+	private float beamTimeBetweenSpawnsP3 = 0.45f;
+	
+	private List<Projectile> fireballProjectiles = new List<Projectile>();
+	
+	private List<Projectile> beamProjectiles = new List<Projectile>();
+	
+	public Vector3[] startPath;
+	
+	public Projectile fireballProjectile;
+	
+	public Projectile beamProjectile;
+	
+	public Transform[] spawnFireballProjectiles;
+	
+	public Transform transTopSpitters;
+	
+	public Transform[] spittersLeaf;
+	
+	public Transform transBeamSpawner;
+	
+	private Tweener[] tweenSpittersTop = new Tweener[2];
+	
+	private Tweener tween;
+	
+	private Tweener tweenRotatingParentP2;
+	
+	private Tweener tweenRotatingParentP3;
+	
+	private Vector3[] pathTopSpitter1 = new Vector3[6];
+	
+	private Vector3[] pathTopSpitter2 = new Vector3[6];
+	
+	private Transform lookAt;
+	
+	public BossSpitter()
+	{
+	}
+	
+	private void Start()
+	{
+		base.init();
+		this.initTweens();
+		for (int i = 0; i < 30; i++)
+		{
+			this.fireballProjectiles.Add((Projectile)UnityEngine.Object.Instantiate(this.fireballProjectile, Vector3.zero, Quaternion.identity));
+		}
+		for (int i = 0; i < 4; i++)
+		{
+			this.beamProjectiles.Add((Projectile)UnityEngine.Object.Instantiate(this.beamProjectile, Vector3.zero, Quaternion.identity));
+		}
+		this.lookAt = new GameObject("LOOKAT_SPITTER").transform;
+	}
+	
+	private void shootFireballProjectile()
+	{
+		base.StartCoroutine("coroutineFireballProjectile");
+	}
+	
+	private IEnumerator coroutineFireballProjectile()
+	{
+		int i = 0;
+		for (; i < this.fireballAmount; i++)
+		{
+			Transform[] array = this.spawnFireballProjectiles;
+			for (int k = 0; k < (int)array.Length; k++)
+			{
+				Transform transform = array[k];
+				List<Projectile>.Enumerator enumerator = this.fireballProjectiles.GetEnumerator();
+				{
+					while (enumerator.MoveNext())
+					{
+						Projectile current = enumerator.Current;
+						if (current.gameObject.active)
+						{
+							continue;
+						}
+						current.activate(transform);
+						yield return new WaitForSeconds(this.fireballTimeBetweenSpawns);		
+						break;
+					}
+				}
+			}
+			
+		}	
+	}
+	
+	private IEnumerator coroutineBeamProjectile()
+	{
+		float startY = UnityEngine.Random.Range(425f, 560f);
+		int i = 0;
+		for (; i < 3; i++)
+		{
+			List<Projectile>.Enumerator enumerator = this.beamProjectiles.GetEnumerator();
+			while (enumerator.MoveNext())
+			{
+				Projectile current = enumerator.Current;
+				if (current.gameObject.active)
+				{
+					continue;
+				}
+				this.transBeamSpawner.position = new Vector3(-20f, startY - (float)i * 180f, 0f);
+				current.activate(this.transBeamSpawner);
+				yield return new WaitForSeconds(this.beamTimeBetweenSpawns);
+				break;
+			}
+		}
+		yield return new WaitForSeconds(this.beamShootRate);
+		base.StartCoroutine("coroutineBeamProjectile");
+	}
+	
+	private void startShootingBeams()
+	{
+		base.StartCoroutine("coroutineBeamProjectile");
+	}
+	
+	private void startMovingPath()
+	{
+		base.setCanHitTrue();
+		this.moveTopSpitters();
+		base.InvokeRepeating("shootFireballProjectile", 0.1f, this.fireballShootRateP1);
+		base.Invoke("startShootingBeams", 2.5f);
+	}
+	
+	private void Update()
+	{
+		this.lookAt.position = Vector3.Lerp(this.lookAt.position, Player.i.trans.position, Time.deltaTime * 5f);
+		for (int i = 0; i < (int)this.spawnFireballProjectiles.Length; i++)
+		{
+			float dx = this.lookAt.position.x - this.spawnFireballProjectiles[i].position.x;
+			float dy = this.lookAt.position.y - this.spawnFireballProjectiles[i].position.y;
+			float angle = Mathf.Atan2(dy, dx) * 57.29578f + 90f;
+			this.spawnFireballProjectiles[i].eulerAngles = new Vector3(0f, 0f, angle);
+		}
+	}
+	
+	private void initTweens()
+	{
+	}
+	
+	private void moveTopSpitters()
+	{
+		for (int i = 0; i < (int)this.pathTopSpitter1.Length; i++)
+		{
+			this.pathTopSpitter1[i] = new Vector3(UnityEngine.Random.Range(70f, 210f), 0f, 0f);
+			this.pathTopSpitter2[i] = new Vector3(UnityEngine.Random.Range(270f, 410f), 0f, 0f);
+		}
+		this.tweenSpittersTop[0] = HOTween.To(this.spittersLeaf[0], 6f, (new TweenParms()).Prop("localPosition", new PlugVector3Path(this.pathTopSpitter1, PathType.Curved)).Ease(EaseType.EaseInQuad).Loops(-1, LoopType.Yoyo));
+		this.tweenSpittersTop[1] = HOTween.To(this.spittersLeaf[1], 5f, (new TweenParms()).Prop("localPosition", new PlugVector3Path(this.pathTopSpitter2, PathType.Curved)).Ease(EaseType.EaseInQuad).Loops(-1, LoopType.Yoyo));
+	}
+
+	private void setStartPositionLeafs()
+	{
+		this.transTopSpitters.position = this.startPath[0];
+		Transform[] transformArray = this.spittersLeaf;
+		for (int i = 0; i < (int)transformArray.Length; i++)
+		{
+			Transform transform = transformArray[i];
+			transform.localEulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(-20f, 20f));
+		}
+		this.spittersLeaf[0].localPosition = new Vector3(UnityEngine.Random.Range(80f, 200f), 0f, 0f);
+		this.spittersLeaf[1].localPosition = new Vector3(UnityEngine.Random.Range(280f, 400f), 0f, 0f);
+	}
+	
+	//*****************************************************************************
+	// phases
+	//*****************************************************************************
+	public override void activatePhase1()
+	{
+		GUIManager.i.setBossHealthMax();
+		this.setStartPositionLeafs();
+
+		this.fireballAmount = this.fireballAmountP1;
+		this.beamShootRate = this.beamShootRateP1;
+		this.beamTimeBetweenSpawns = this.beamTimeBetweenSpawnsP1;
+
+		Utils.showAllChilds(this.trans);
+		this.startMoving();
+	}
+	
+	public override void activatePhase2()
+	{
+		Debug.Log("************* activatePhase2");
+		
+		this.fireballAmount = this.fireballAmountP2;
+		this.beamShootRate = this.beamShootRateP2;
+		this.beamTimeBetweenSpawns = this.beamTimeBetweenSpawnsP2;
+	}
+	
+	public override void activatePhase3()
+	{
+		Debug.Log("************* activatePhase3");
+		
+		this.fireballAmount = this.fireballAmountP3;
+		this.beamShootRate = this.beamShootRateP3;
+		this.beamTimeBetweenSpawns = this.beamTimeBetweenSpawnsP3;
+	}
+	
+	public override void deactivate()
+	{
+		base.deactivate();
+		
+		this.CancelInvoke("shootFireballProjectile");
+		this.StopCoroutine("coroutineFireballProjectile");
+		
+		this.CancelInvoke("startShootingBeams");
+		this.StopCoroutine("coroutineBeamProjectile");
+		
+		Tweener[] tweenerArray = this.tweenSpittersTop;
+		for (int i = 0; i < (int)tweenerArray.Length; i++)
+		{
+			Tweener tweener = tweenerArray[i];
+			if (tweener != null)
+			{
+				tweener.Kill();
+			}
+		}
+		
+		if (this.tween != null)
+		{
+			this.tween.timeScale = 1f;
+			this.tween.Kill();
+		}
+	}
+	
+	public override void resetProjectiles()
+	{
+		List<Projectile>.Enumerator enumerator = this.fireballProjectiles.GetEnumerator();
+		{
+			while (enumerator.MoveNext())
+			{
+				Projectile current = enumerator.Current;
+				current.disable();
+			}
+		}
+		enumerator = this.beamProjectiles.GetEnumerator();
+		{
+			while (enumerator.MoveNext())
+			{
+				Projectile projectile = enumerator.Current;
+				projectile.disable();
+			}
+		}
+	}
+	
+	public override void startMoving()
+	{
+		this.tween = HOTween.To(this.transTopSpitters, this.startDuration, (new TweenParms()).Prop("position", new PlugVector3Path(this.startPath, PathType.Curved)).Ease(EaseType.EaseOutQuad).OnComplete(new TweenDelegate.TweenCallback(this.startMovingPath)));
+	}
+}
