@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-public class BossDragonfireBabyRed : BossDragonfireBaby
+public partial class BossDragonfireBabyRed : BossDragonfireBaby
 {
 	
 	public int timesHit;
@@ -20,21 +20,6 @@ public class BossDragonfireBabyRed : BossDragonfireBaby
 		}
 		
 		Utils.hideAllChilds(trans);		
-	}
-	
-	protected override void OnTriggerEnter(Collider _col)
-	{
-		if (_col.gameObject.layer == 10)
-		{
-			hit();
-			
-			Player.i.showMainExplosion(_col.transform.position + Vector3.back);
-			
-			Projectile projectile = _col.GetComponent<Projectile>();
-			projectile.disableNOHIT();
-		}
-		
-		
 	}
 	
 	public override void disable()

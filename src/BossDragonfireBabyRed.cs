@@ -1,13 +1,14 @@
 /*
- * A red baby passes hits to the boss without being recorded as the last hit baby.
+ * A red baby counts each hit and passes it to the boss without being recorded as the last hit baby.
  */
 using UnityEngine;
 using Holoville.HOTween;
 
-public class BossDragonfireBabyRed : BossDragonfireBaby {
+public partial class BossDragonfireBabyRed : BossDragonfireBaby {
 
 	protected override void OnTriggerEnter(Collider _col) {
 		if(_col.gameObject.layer == 10) {
+			hit();
 			BossManager.i.currentBoss.hit(_col);
 		}
 	}

@@ -1,10 +1,8 @@
 using UnityEngine;
-using TouchScript;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Core;
 using Holoville.HOTween.Core.Easing;
-using TouchScript.Gestures;
 
 public class MenuChapter : MonoBehaviour
 {

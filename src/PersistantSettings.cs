@@ -13,77 +13,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
-/// <summary>
-/// Values run in blocks of ten per chapter, so value / 10 matches the CHAPTER value and value % 10
-/// gives the level within it; the letters before the underscore and the digits after it become
-/// Resources folder names, e.g. MIR_13 (12) is chapter 1, level 2.
-/// </summary>
-public enum BOSS {
-	POW_01 = 0,
-	POW_02 = 1,
-	POW_03 = 2,
-	POW_04 = 3,
-	POW_05 = 4,
-	POW_06 = 5,
-	POW_07 = 6,
-	POW_08 = 7,
-	POW_09 = 8,
-	POW_10 = 9,
-	MIR_11 = 10,
-	MIR_12 = 11,
-	MIR_13 = 12,
-	MIR_14 = 13,
-	MIR_15 = 14,
-	MIR_16 = 15,
-	MIR_17 = 16,
-	MIR_18 = 17,
-	MIR_19 = 18,
-	MIR_20 = 19,
-	GAM_21 = 20,
-	GAM_22 = 21,
-	GAM_23 = 22,
-	GAM_24 = 23,
-	GAM_25 = 24,
-	GAM_26 = 25,
-	GAM_27 = 26,
-	GAM_28 = 27,
-	GAM_29 = 28,
-	GAM_30 = 29,
-	SCA_31 = 30,
-	SCA_32 = 31,
-	SCA_33 = 32,
-	SCA_34 = 33,
-	SCA_35 = 34,
-	SCA_36 = 35,
-	SCA_37 = 36,
-	SCA_38 = 37,
-	SCA_39 = 38,
-	SCA_40 = 39,
-	CHA_41 = 40,
-	CHA_42 = 41,
-	CHA_43 = 42,
-	CHA_44 = 43,
-	CHA_45 = 44,
-	CHA_46 = 45,
-	CHA_47 = 46,
-	CHA_48 = 47,
-	CHA_49 = 48,
-	CHA_50 = 49
-}
-
-/// <summary>
-/// Order matters: chapter values are multiplied by ten against BOSS values in getHighestProgress
-/// and loadCurrentHardcoreLevels, and saved keys are built from member names, so renaming a member
-/// orphans its saved data.
-/// </summary>
-public enum CHAPTER {
-	POWERCHORD = 0,
-	MIRACLEMAJOR = 1,
-	GAMECHANGER = 2,
-	SCALESCHAP = 3,
-	CHARTRUSH = 4
-}
-
 public class GameSettings : MonoBehaviour {
 	/// <summary>
 	/// Static handle assigned in Awake; a later instance waking would overwrite it.
@@ -140,7 +69,7 @@ public class GameSettings : MonoBehaviour {
 		music = 		System.Convert.ToBoolean(PlayerPrefs.GetInt("OPTION_MUSIC", 1));
 		soundFX = 		System.Convert.ToBoolean(PlayerPrefs.GetInt("OPTION_SOUNDFX", 1));
 		vibrate = 		System.Convert.ToBoolean(PlayerPrefs.GetInt("OPTION_VIBRATE", 1));
-		progress = (BOSS)PlayerPrefs.GetInt("PROGRESS", (int)BOSS.POW_01);
+		progress = (BOSS)PlayerPrefs.GetInt("PROGRESS", (int)BOSS.BLU_MOORISH);
 		showInstructions = 	System.Convert.ToBoolean(PlayerPrefs.GetInt("SHOWINSTRUCTIONS", 1));
 		touchInputDefault = System.Convert.ToBoolean(PlayerPrefs.GetInt("TOUCHINPUT", 1));
 		hasRated = 			System.Convert.ToBoolean(PlayerPrefs.GetInt("HASRATED", 0));
@@ -337,7 +266,7 @@ public class GameSettings : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Level within the chapter, 0 to 9: CHA_45 (44) gives 4.
+	/// Level within the chapter, 0 to 9: SPC_PARADYSE (34) gives 4.
 	/// </summary>
 	public float getCurrentBossLevel(){
 		return (int)currentLevel.type % 10;
@@ -361,7 +290,7 @@ public class GameSettings : MonoBehaviour {
 
 	public Boss loadCurrentLevelBoss(){
 		// Remove(3) keeps the first three letters and Remove(0,4) drops them and the underscore,
-		// so GAM_27 gives "bosses/gam/27/boss_27"; if no Boss prefab is at that path,
+		// so JUN_JHONNY gives "bosses/jun/jhonny/boss_jhonny"; if no Boss prefab is at that path,
 		// Resources.Load returns null and Instantiate throws.
 		string chapterName = currentLevel.type.ToString ().ToLowerInvariant ().Remove(3);
 		string worldName = currentLevel.type.ToString ().ToLowerInvariant ().Remove(0,4);
@@ -374,8 +303,8 @@ public class GameSettings : MonoBehaviour {
 	
 	public List<Boss> loadCurrentHardcoreLevels(){
 		// minIndex is ten below the current chapter's first BOSS value, clamped at 0, and the ten
-		// bosses from there are all instantiated at once: GAMECHANGER (2) gives 10, loading MIR_11
-		// to MIR_20, and POWERCHORD gives -10 clamped to 0, loading POW_01 to POW_10.
+		// bosses from there are all instantiated at once: AIR (2) gives 10, loading AIR_BEEZEE
+		// to AIR_DRACARIS, and MENU gives -10 clamped to 0, loading BLU_MOORISH to BLU_CRABBLES.
 		int minIndex = Mathf.Clamp((int)getCurrentChapter()*10-10, 0, System.Enum.GetValues (typeof(CHAPTER)).Length * 10);
 		
 		List<Boss> bosses = new List<Boss>();
@@ -443,7 +372,7 @@ public class GameSettings : MonoBehaviour {
 				_justProgressedBoss = currentLevel.type;
 				
 				// Stores the level within the chapter (0 to 9), not the BOSS value: finishing
-				// MIR_14 for the first time stores 3 under PROGRESSMIRACLEMAJOR.
+				// AIR_DRAGONFLIRE for the first time stores 3 under PROGRESSAIR.
 				PlayerPrefs.SetInt("PROGRESS"+currentLevel.chapter.ToString(), getBossLevelINT(currentLevel.type));
 			}
 		}
@@ -502,7 +431,7 @@ public class GameSettings : MonoBehaviour {
 
 	public int getHighestProgress(){
 		// Picks the unlocked chapter with the greatest stored progress and encodes it as
-		// chapter*10+progress, e.g. GAMECHANGER at progress 4 gives 24; strict > keeps the earlier
+		// chapter*10+progress, e.g. AIR at progress 4 gives 24; strict > keeps the earlier
 		// chapter on ties, and -1 comes back when no chapter is unlocked.
 		int highestProgress = -1, result = -1;
 		foreach(CHAPTER _chapter in System.Enum.GetValues(typeof(CHAPTER))){
@@ -526,7 +455,7 @@ public class GameSettings : MonoBehaviour {
 
 	public void saveChapterUnlocked(CHAPTER _chapter){
 		// Writes the key that isChapterUnlocked reads for the following chapter, e.g. completing
-		// MIRACLEMAJOR (1) writes CHAP_UNLOCKED2, the key checked for GAMECHANGER.
+		// BLU (1) writes CHAP_UNLOCKED2, the key checked for AIR.
 		PlayerPrefs.SetInt("CHAP_UNLOCKED"+((int)_chapter + 1), 1);
 	}
 
@@ -552,7 +481,7 @@ public class GameSettings : MonoBehaviour {
 	}
 	
 	public void setLastPlayed(){
-		// Stores the BOSS value; getLastPlayed returns POW_01 (0) when nothing is saved.
+		// Stores the BOSS value; getLastPlayed returns BLU_MOORISH (0) when nothing is saved.
 		PlayerPrefs.SetInt("LASTPLAYED", (int)currentLevel.type);
 	}
 
@@ -572,7 +501,7 @@ public class GameSettings : MonoBehaviour {
 	//================ HIGHSCORE FUNCTIONS START =================//
 	#region HIGHSCORE
 	public float getHighScore(BOSS _boss){
-		// Keyed by boss name, e.g. HIGHSCORECHA_41, and 0 when never saved.
+		// Keyed by boss name, e.g. HIGHSCORESPC_ZIGNAL, and 0 when never saved.
 		return (float)PlayerPrefs.GetFloat("HIGHSCORE"+_boss.ToString(), 0);
 	}
 	public float getHighScoreCurrent(){
@@ -658,10 +587,10 @@ public class GameSettings : MonoBehaviour {
 	}
 
 	public void resetStats(){
-		// POWERCHORD is logged as "No chapter selected", so this method never resets it; for any
+		// MENU is logged as "No chapter selected", so this method never resets it; for any
 		// other menu chapter it clears the statistics and also resets progress, money, power-up
 		// and upgrades.
-		if(currentMenuChapter != CHAPTER.POWERCHORD){
+		if(currentMenuChapter != CHAPTER.MENU){
 
 			if(GoogleAnalytics.instance)
 				GoogleAnalytics.instance.LogScreen("RESET STATS: " + currentMenuChapter.ToString());

@@ -3,7 +3,6 @@ using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Plugins.Core;
 using Holoville.HOTween.Core;
 using UnityEngine;
-using TouchScript.Behaviors;
 
 public class ProjectileBeam : Projectile {
 	
