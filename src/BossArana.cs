@@ -167,7 +167,7 @@ public class BossArana : Boss {
 	
 	private void moveSpiderUp(){
 		// In Phase1 the climb fires only the web shot.
-		if(phase != BossPhase.Phase1)
+		if(phase != BOSSPHASE.P1)
 			shootHomingProjectile();
 		shootWebProjectile(spider);
 		float yPos = 700;

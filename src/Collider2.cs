@@ -6,7 +6,7 @@ public class Collider2 : MonoBehaviour
     public Explosion mainExplosion;
     private List<Explosion> mainExplosions = new List<Explosion>();
 
-    private void Start () {
+    protected virtual void Start () {
 		for(int i=0; i < 25; i++) {
 			mainExplosions.Add((Explosion) Instantiate(mainExplosion, Vector3.zero, Quaternion.identity));
 		}

@@ -208,7 +208,7 @@ public class GameSettings : MonoBehaviour {
 				if(txtBytes != null && txtBytes.Length > 0){
 					string s = UTF8Encoding.UTF8.GetString(txtBytes, 0, txtBytes.Length);
 					if(s == "ja87123%612"){
-						PlayerPrefs.SetInt("PROMO", 1);
+						PlayerPrefs.SetInt("PROMOCODE", 1);
 						promoCode = true;
 
 						Debug.Log("unlocked...");
@@ -460,7 +460,7 @@ public class GameSettings : MonoBehaviour {
 	}
 
 	public void saveChapterUnlockedIAB(CHAPTER _chapter){
-		PlayerPrefs.SetInt("CHAP_UNLOCKED"+2, 1);
+		PlayerPrefs.SetInt("CHAP_UNLOCKED"+(int)_chapter, 1);
 	}
 
 	void unlockFirstChapter(){
