@@ -63,7 +63,7 @@ public class Host {
 		GameObject go = find(path);
 		if (go == null || go.GetComponent<tk2dButton>() == null) say("no button at " + path);
 		else if (!go.activeInHierarchy) say("refused: " + path + " is not active");
-		else { go.GetComponent<tk2dButton>().press(); wait(frame); }
+		else go.GetComponent<tk2dButton>().press();
 	}
 
 	// An object by its path from a scene root, "GUIManager/upgradeScreen/PLAY", active or not.

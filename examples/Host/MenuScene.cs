@@ -79,7 +79,7 @@ public static class MenuScene {
 			{ "LoadLevel", menu.transLevelPlay }, { "IAP_BUYCHAPTER", menu.transLevelBuy }, { "GPG_SIGNIN", menu.transGPGSignin },
 			{ "ResetChapter", stats }, { "RateHide", menu.transRatePopup }, { "RateOpenMarket", menu.transRatePopup },
 			{ "Feedback", menu.transRatePopup }, { "OPTIONS_SIGNOUT", signout },
-			{ "Main", start }, { "OPTIONS", start }, { "GPG_ACHIEVEMENTS", start }, { "GPG_LEADERBOARDS", start },
+			{ "Main", start }, { "OPTIONS", start }, { "GPG_ACHIEVEMENTS", start }, { "GPG_LEADERBOARDS", popup },
 		};
 		Builder.buttons(menu, name => screens.ContainsKey(name) ? screens[name] : options);
 		foreach (Transform hidden in new[] { popup, stats, menu.transGPGPopup, menu.transRatePopup, menu.arrow })
