@@ -8,6 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public static class Play {
+	public static Action<Host> DEBUGHOOK;
 	// A host on a new save folder; prefs are saved first, as an earlier start would have left them.
 	public static Host start(Dictionary<string, object> prefs = null) {
 		string dir = Path.Combine(Path.GetTempPath(), "hosttest-" + Guid.NewGuid().ToString("N"));
@@ -27,6 +28,7 @@ public static class Play {
 			}
 		Host h = new Host(dir);
 		h.echo = null;
+		if (DEBUGHOOK != null) DEBUGHOOK(h);
 		return h;
 	}
 
@@ -61,18 +63,49 @@ public static class Play {
 		run(h, "wait 1", "tap Menu2/start/Main", "wait 3", "tap " + (int)b, "wait 1", "tap Menu2/transLevelPopup/play/LoadLevel", "wait 2");
 	}
 
-	// Plays the fight: the finger keeps the ship under the boss until the run ends or time is up.
+	// The boss phases the last fight went through, in order.
+	public static readonly List<BOSSPHASE> phases = new List<BOSSPHASE>();
+
+	// Plays the fight: the finger keeps the ship under the lowest part of the boss that takes hits
+	// until the run ends or time is up.
 	public static void fight(Host h, float seconds) {
+		phases.Clear();
 		run(h, "tap GUIManager/upgradeScreen/PLAY", "wait 0.5");
 		if (active("GUIManager/instructionScreen/CONTINUE")) run(h, "tap GUIManager/instructionScreen/CONTINUE");
 		run(h, "wait 3.5");
 		Vector3 ship = Player.i.trans.position;
 		h.run("down " + ship.x + " " + (ship.y - 80));
-		for (float t = 0; t < seconds && (Game.i.state == STATE.PLAY || Game.i.state == STATE.INTRO); t += 0.1f) {
-			Vector3 target = BossManager.i.currentBoss.transform.position;
-			float x = Mathf.Clamp(target.x, 0, 480);
-			h.run("move " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (ship.y - 80));
-			h.wait(0.1f);
+		for (int f = 0; f < seconds / Host.frame && (Game.i.state == STATE.PLAY || Game.i.state == STATE.INTRO); f++) {
+			Boss boss = BossManager.i.currentBoss;
+			if (phases.Count == 0 || phases[phases.Count - 1] != boss.phase) phases.Add(boss.phase);
+			h.run("move " + aim(boss).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (ship.y - 80));
 		}
+	}
+
+	// The helpers that pass the rockets' hits on to the boss.
+	static readonly Type[] parts = { typeof(BossDragonfireBaby), typeof(BossKifuuSmall), typeof(ProjectileSparc) };
+
+	// Where the ship goes: under the on-screen collider nearest its column that reports to the boss (its own,
+	// its body's, or a helper's; the boss's own x when none is), and within reach of it, where the fewest
+	// boss shots are coming down.
+	static float aim(Boss boss) {
+		Vector3 ship = Player.i.trans.position;
+		float target = boss.transform.position.x, near = float.MaxValue;
+		var hittable = new List<Collider>(boss.GetComponentsInChildren<Collider>());
+		foreach (Type t in parts) foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(t)) hittable.AddRange(((Component)o).GetComponents<Collider>());
+		foreach (Collider c in hittable) {
+			Vector3 p = c.transform.position;
+			if (c.enabled && p.x >= 0 && p.x <= 480 && p.y > ship.y && p.y < 800 && Mathf.Abs(p.x - ship.x) < near) { near = Mathf.Abs(p.x - ship.x); target = p.x; }
+		}
+		var shots = new List<Vector3>();
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Projectile)))
+			if (((Component)o).gameObject.layer != 10 && ((Component)o).GetComponent<Collider>() != null) shots.Add(((Component)o).transform.position);
+		float best = target, least = float.MaxValue;
+		for (float dx = 0; dx <= 40; dx = dx > 0 ? -dx : 10 - dx) {
+			float x = Mathf.Clamp(target + dx, 0, 480), threat = 0;
+			foreach (Vector3 p in shots) if (Mathf.Abs(p.x - x) < 48 && p.y > ship.y - 48 && p.y < ship.y + 160) threat++;
+			if (threat < least) { least = threat; best = x; }
+		}
+		return best;
 	}
 }

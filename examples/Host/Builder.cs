@@ -16,9 +16,35 @@ public static class Builder {
 		{ "speed", 200 }, { "distance", 900 }, { "damage", 1 }, { "startHealth", 30 }, { "bossHealth", 30 }, { "radius", 100 },
 	};
 
+	// And for bosses and their projectiles: "Class.field" where a class measures it otherwise (a speed in
+	// seconds, a distance that points the other way), else by field name. Distances point down, at the player.
+	static readonly Dictionary<string, float> fight = new Dictionary<string, float> {
+		{ "speed", 200 }, { "distance", -900 }, { "startDuration", 2 }, { "rotateSpeed", 1 }, { "segments", 3 }, { "amount", 3 },
+		{ "amountSegments", 3 }, { "amountProjectiles", 3 }, { "depth", 3 }, { "sides", 4 }, { "difuseHits", 3 },
+		{ "fireRate", 0.5f }, { "timeBetweenSpawns", 0.5f }, { "waitTime", 0.5f }, { "updateTime", 0.5f }, { "delay", 0.5f }, { "delayExplode", 0.5f }, { "rotateDelay", 0.5f },
+		{ "duration", 1 }, { "expandTime", 1 }, { "scaleSpeed", 1 }, { "stayDuration", 1 }, { "stayTime", 1 }, { "homingTime", 1 }, { "fadeInDuration", 1 },
+		{ "upTime", 1 }, { "time", 1 }, { "scaleDuration", 1 }, { "endSpeed", 1 }, { "bounceTime", 1 }, { "timeBeforeExplosion", 1 },
+		{ "width", 50 }, { "maxWidth", 100 }, { "expandSize", 50 }, { "length", 50 }, { "sizeCircleDestination", 30 }, { "segmentLength", 30 },
+		{ "maxScale", 2 }, { "startScale", 1 }, { "scaleStart", 1 }, { "scaleX", 1 }, { "angle", 30 }, { "rotateAngle", 30 }, { "randomness", 30 }, { "randomRotation", 30 },
+		{ "middlePointX", 50 }, { "middlePointY", 50 }, { "maxRandomX", 50 }, { "maxRandomY", 50 }, { "distanceExplode", 100 }, { "speedExplode", 200 },
+		{ "homingRotationSpeed", 90 }, { "lerpSpeed", 4 }, { "up_y", 50 }, { "down_y", -50 },
+		{ "ProjectileFeather.speed", 1.5f }, { "ProjectileCollapse.speed", 1.5f }, { "ProjectileCollapseRotate.speed", 1.5f }, { "ProjectilePulse.speed", 1.5f },
+		{ "ProjectileScale.speed", 1.5f }, { "ProjectileScaleLoop.speed", 1.5f }, { "ProjectileScaleRotate.speed", 1.5f }, { "ProjectileSatScale.speed", 1.5f },
+		{ "ProjectileWeb.speed", 1.5f }, { "ProjectilePlayerForward.distance", 900 }, { "ProjectileSpawner.distance", 900 },
+		{ "ProjectileForwardRotateExpand.distance", 900 }, { "ProjectileSatScale.distance", 900 }, { "ProjectileScaleRotate.distance", 900 },
+	};
+	// Number lists by field name (x positions, angles, indexes, a min and a max), a point on screen for a
+	// boss's Vector3 and a screen fraction for a projectile's Vector2.
+	static readonly Dictionary<string, float[]> lists = new Dictionary<string, float[]> {
+		{ "moveSegments", new float[] { 80, 180, 300, 400 } }, { "pulseMaxAngle", new float[] { 30, 30, 30, 30 } }, { "lastStarIndex", new float[] { 0, 1, 2 } },
+		{ "randomPositionX", new float[] { 40, 440 } }, { "randomPositionY", new float[] { 300, 700 } },
+	};
+	static readonly Vector3 point = new Vector3(240, 700, 0);
+	static readonly Vector2 fraction = new Vector2(0.5f, 0.3f);
+
 	// Placeholders of these kinds are instantiated by the code, so they are prefab assets.
 	static readonly Type[] prefabKinds = { typeof(Projectile), typeof(Coin), typeof(Explosion), typeof(Instruction), typeof(Dooda),
-		typeof(Boss), typeof(GameSettings), typeof(GPG), typeof(IAB) };
+		typeof(Boss), typeof(GameSettings), typeof(GPG), typeof(IAB), typeof(BossDragonfireBaby) };
 
 	public static GameObject obj(string name, Transform parent, params Type[] components) {
 		GameObject go = new GameObject(name);
@@ -78,6 +104,7 @@ public static class Builder {
 		looks(go, t);
 		Component c = go.GetComponent(t) ?? go.AddComponent(t);
 		fill(c);
+		BossPrefabs.addChildren(c, t.Name);
 		return c;
 	}
 
@@ -89,12 +116,23 @@ public static class Builder {
 		looks(go, t);
 		Component c = go.AddComponent(t);
 		fill(c);
+		BossPrefabs.addChildren(c, t.Name);
+		if (c is Boss) BossPrefabs.finish((Boss)c);
 		Engine.makePrefab(go);
 		return c;
 	}
 
-	static object placeholder(Type t, string name, Transform owner) {
-		return isPrefab(t) ? prefab(t, name) : place(t, name, owner);
+	// A placeholder for a field of type t, holding a component of class kind (t itself when null), with
+	// the children its field key calls for.
+	static object placeholder(Type t, Type kind, string name, Transform owner, string key) {
+		kind = kind ?? t;
+		object o = isPrefab(kind) ? prefab(kind, name) : place(kind, name, owner);
+		Component c = o as Component;
+		if (c == null) return o;
+		BossPrefabs.addChildren(c, key);
+		if (t == typeof(Transform)) return c.transform;
+		if (t == typeof(GameObject)) return c.gameObject;
+		return c;
 	}
 
 	static IEnumerable<FieldInfo> serialized(Type t) {
@@ -119,24 +157,41 @@ public static class Builder {
 
 	static void fillFields(Component c) {
 		Transform owner = c.transform;
+		bool fighter = c is Boss || c is Projectile;
 		foreach (FieldInfo f in serialized(c.GetType())) {
 			Type t = f.FieldType;
 			object v = f.GetValue(c);
+			string key = f.DeclaringType.Name + "." + f.Name;
+			Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+			int n;
+			bool sized = BossPrefabs.lengths.TryGetValue(key, out n);
 			if (t == typeof(Vector3[]) && (v == null || ((Vector3[])v).Length == 0)) f.SetValue(c, path());
-			else if ((typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) && unset(v)) f.SetValue(c, placeholder(t, f.Name, owner));
-			else if (t.IsArray && (typeof(Component).IsAssignableFrom(t.GetElementType()) || t.GetElementType() == typeof(GameObject)) && unset(v)) {
+			else if ((typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) && unset(v)) f.SetValue(c, placeholder(t, BossPrefabs.kind(key), f.Name, owner, key));
+			else if (t.IsArray && (typeof(Component).IsAssignableFrom(e) || e == typeof(GameObject)) && unset(v)) {
 				Array a = (Array)v;
-				if (a == null || a.Length == 0) a = Array.CreateInstance(t.GetElementType(), arrayLength);
-				for (int i = 0; i < a.Length; i++) a.SetValue(placeholder(t.GetElementType(), f.Name + (i + 1), owner), i);
+				if (a == null || a.Length == 0 || sized) a = Array.CreateInstance(e, sized ? n : arrayLength);
+				for (int i = 0; i < a.Length; i++) a.SetValue(placeholder(e, BossPrefabs.kind(key + (i + 1)) ?? BossPrefabs.kind(key), f.Name + (i + 1), owner, key), i);
 				f.SetValue(c, a);
 			}
-			else if (v == null && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
-			else if (numbers.ContainsKey(f.Name) && t == typeof(float) && (float)v == 0) f.SetValue(c, numbers[f.Name]);
+			else if (e != null && !t.IsArray && (v == null || sized && ((IList)v).Count == 0)) {
+				IList l = (IList)Activator.CreateInstance(t);
+				for (int i = 0; i < n; i++) l.Add(placeholder(e, BossPrefabs.kind(key), f.Name + (i + 1), owner, key));
+				f.SetValue(c, l);
+			}
+			else if (fighter && (t == typeof(float[]) || t == typeof(int[])) && (v == null || ((Array)v).Length == 0) && lists.ContainsKey(f.Name))
+				f.SetValue(c, t == typeof(float[]) ? (object)lists[f.Name] : Array.ConvertAll(lists[f.Name], x => (int)x));
+			else if (fighter && t == typeof(Vector3) && (Vector3)v == Vector3.zero && c is Boss) f.SetValue(c, point);
+			else if (fighter && t == typeof(Vector2) && (Vector2)v == Vector2.zero) f.SetValue(c, fraction);
+			else if ((t == typeof(float) || t == typeof(int)) && Convert.ToSingle(v) == 0) {
+				float x;
+				if (!(fighter && (fight.TryGetValue(c.GetType().Name + "." + f.Name, out x) || fight.TryGetValue(f.Name, out x))) && !numbers.TryGetValue(f.Name, out x)) continue;
+				f.SetValue(c, t == typeof(int) ? (object)(int)x : x);
+			}
 		}
 	}
 
-	// A few points across the upper screen.
+	// A few points across the upper screen, a closed loop.
 	public static Vector3[] path() {
-		return new[] { new Vector3(120, 620, 0), new Vector3(360, 620, 0), new Vector3(360, 500, 0), new Vector3(120, 500, 0) };
+		return new[] { new Vector3(120, 620, 0), new Vector3(360, 620, 0), new Vector3(360, 500, 0), new Vector3(120, 500, 0), new Vector3(120, 620, 0) };
 	}
 }

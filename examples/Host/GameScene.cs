@@ -44,6 +44,7 @@ public static class GameScene {
 
 	static string b(BOSS boss) { return boss.ToString().ToLowerInvariant().Remove(0, 4); }
 
+	// The boss class's prefab: its fields filled by the placeholder rule, with the structure BossPrefabs names.
 	static GameObject boss(Type t, string name) {
 		return Builder.prefab(t, "boss_" + name).gameObject;
 	}

@@ -15,8 +15,6 @@ namespace UnityEngine {
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Collider collider { get { return gameObject.collider; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public AudioSource audio { get { return gameObject.audio; } }
-		public Camera camera { get { return gameObject.camera; } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
@@ -73,7 +71,6 @@ namespace UnityEngine {
 		}
 		public void CancelInvoke() { foreach (Invocation i in Engine.invokes) if (ReferenceEquals(i.owner, this)) i.done = true; }
 		public void CancelInvoke(string methodName) { foreach (Invocation i in Engine.invokes) if (ReferenceEquals(i.owner, this) && i.name == methodName) i.done = true; }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => !i.done && ReferenceEquals(i.owner, this) && i.name == methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

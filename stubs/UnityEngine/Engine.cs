@@ -26,6 +26,7 @@ namespace UnityEngine {
 		static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
 		internal static int pendingLevel = -1;
 		static int building, phase;
+		static bool dirty; // something was destroyed since the last compact
 
 		internal static void say(string line) { log?.Invoke(line); }
 		internal static void fail(Exception e) {
@@ -127,6 +128,7 @@ namespace UnityEngine {
 		// Immediate destruction: OnDisable (if it was active) and OnDestroy, children with their parent.
 		internal static void kill(Object o) {
 			if (Object.dead(o)) return;
+			dirty = true;
 			if (o is GameObject g) {
 				bool act = g.activeInHierarchy;
 				g.transform.parentRef?.children.Remove(g.transform);
@@ -146,8 +148,10 @@ namespace UnityEngine {
 			c.destroyed = true;
 		}
 		static void compact() {
-			objects.RemoveAll(g => g.destroyed); comps.RemoveAll(c => c.destroyed); ticking.RemoveAll(c => c.destroyed);
 			routines.RemoveAll(r => r.done); invokes.RemoveAll(i => i.done);
+			if (!dirty) return;
+			dirty = false;
+			objects.RemoveAll(g => g.destroyed); comps.RemoveAll(c => c.destroyed); ticking.RemoveAll(c => c.destroyed);
 		}
 
 		internal static Coroutine startRoutine(MonoBehaviour mb, IEnumerator body, MethodInfo m, object[] args) {
@@ -212,7 +216,7 @@ namespace UnityEngine {
 		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319
 	}
 
 	public partial struct Touch {
@@ -220,7 +224,6 @@ namespace UnityEngine {
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -237,9 +240,9 @@ namespace UnityEngine {
 			bool now = want || tapped && !held; // a press and lift between two frames still shows one frame down
 			tapped = false;
 			pressed = now && !held; released = !now && held;
-			if (now) touch = new Touch { position = pos, deltaPosition = pressed ? Vector2.zero : pos - touch.position, tapCount = 1,
+			if (now) touch = new Touch { position = pos, deltaPosition = pressed ? Vector2.zero : pos - touch.position,
 				phase = pressed ? TouchPhase.Began : pos != touch.position ? TouchPhase.Moved : TouchPhase.Stationary };
-			else if (released) touch = new Touch { position = pos, deltaPosition = pos - touch.position, tapCount = 1, phase = TouchPhase.Ended };
+			else if (released) touch = new Touch { position = pos, deltaPosition = pos - touch.position, phase = TouchPhase.Ended };
 			touch.deltaTime = Engine.unscaledDeltaTime;
 			held = now;
 		}
@@ -247,11 +250,8 @@ namespace UnityEngine {
 
 		public static Vector3 mousePosition { get { return pos; } }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && pressed; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && released; }
-		public static bool GetButton(string name) { return name == "Fire1" && held; }
 		public static bool GetButtonDown(string name) { return name == "Fire1" && pressed; }
 		public static bool GetButtonUp(string name) { return name == "Fire1" && released; }
 		public static int touchCount { get { return held || released ? 1 : 0; } }

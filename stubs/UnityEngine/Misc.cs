@@ -1,4 +1,4 @@
-// Stand-in for the UnityEngine API (Camera, Screen, PlayerPrefs, Application, Resources, Debug, Handheld, Renderer,
+// Stand-in for the UnityEngine API (Camera, PlayerPrefs, Application, Resources, Debug, Handheld, Renderer,
 // AudioClip, AudioSource, attributes). Nothing renders or plays; logs go to Engine.log.
 using System;
 using System.Collections.Generic;
@@ -8,8 +8,6 @@ using System.Text;
 
 namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute {}
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute {}
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute {}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) {} }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute {
 		public Type m_Type0, m_Type1, m_Type2;
@@ -21,9 +19,8 @@ namespace UnityEngine {
 	// A 480x800 pixel view, one world unit a pixel, whose bottom-left corner is the camera's position.
 	public partial class Camera : Behaviour {
 		public float orthographicSize = 400;
-		public bool orthographic = true;
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
+		public int pixelWidth { get { return 480; } }
+		public int pixelHeight { get { return 800; } }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p + transform.position; }
 		public Vector3 WorldToScreenPoint(Vector3 p) { return p - transform.position; }
 		public static Camera main {
@@ -35,41 +32,27 @@ namespace UnityEngine {
 		public static Camera mainCamera { get { return main; } }
 	}
 
-	public static partial class Screen {
-		public static int width { get { return 480; } }
-		public static int height { get { return 800; } }
-	}
-
 	public partial class Renderer : Component {
 		[field: SerializeField] public bool enabled { get; set; } = true;
 	}
 
-	public sealed partial class AudioClip : Object {
-		public float length;
-	}
+	public sealed partial class AudioClip : Object {}
 
 	public partial class AudioSource : Behaviour {
 		public AudioClip clip;
-		public float volume = 1, pitch = 1;
-		public bool loop, mute;
+		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) {}
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1) {}
 	}
 
 	public static partial class Debug {
 		static string text(object m) { return m == null ? "Null" : m.ToString(); }
 		public static void Log(object message) { Engine.say(text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Engine.say("Warning: " + text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Engine.say("Error: " + text(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void DrawLine(Vector3 start, Vector3 end) {}
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) {}
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) {}
 	}
 
 	public static partial class Handheld {

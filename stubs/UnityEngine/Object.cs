@@ -1,5 +1,5 @@
 // Stand-in for the UnityEngine API (Object): names, null-equality of destroyed objects, Instantiate (a hierarchy clone
-// the way Unity serialization copies it), Destroy, DontDestroyOnLoad, FindObject(s)OfType.
+// the way Unity serialization copies it), Destroy, DontDestroyOnLoad, FindObjectsOfType.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,7 +34,6 @@ namespace UnityEngine {
 			GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
 			if (g != null) g.transform.root.gameObject.keep = true;
 		}
-		public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
 		public static Object[] FindObjectsOfType(Type type) {
 			var r = new List<Object>();
 			if (type == typeof(GameObject)) { foreach (GameObject g in Engine.objects) if (!g.destroyed && g.activeInHierarchy) r.Add(g); }

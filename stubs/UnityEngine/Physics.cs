@@ -1,5 +1,6 @@
 // Stand-in for the UnityEngine API (Collider, SphereCollider, BoxCollider, Rigidbody): once a frame bodies move by their
-// velocity and every pair of enabled colliders on active objects that starts to overlap gets OnTriggerEnter on both sides.
+// velocity and every pair of enabled colliders on active objects that starts to overlap gets OnTriggerEnter on both sides
+// (on each collider's object and on the object of the Rigidbody it is attached to, when that is another one).
 using System;
 using System.Collections.Generic;
 
@@ -12,19 +13,23 @@ namespace UnityEngine {
 
 	public partial class Collider : Component {
 		[field: SerializeField] public bool enabled { get; set; } = true;
-		public bool isTrigger;
-		public Bounds bounds { get { return worldBounds(); } }
+		// The Rigidbody on this object or the nearest parent: its object gets this collider's trigger messages too.
+		public Rigidbody attachedRigidbody {
+			get { for (Transform t = transform; !(t is null); t = t.parentRef) { Rigidbody r = t.gameObject.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
+		}
 		internal Bounds box; // this frame's world bounds
+		internal float rad = -1, x0; // this frame's world radius (spheres) and left edge
 		internal virtual Bounds worldBounds() { return new Bounds(transform.position, Vector3.zero); }
-		internal virtual float radius2() { return -1; } // squared world radius for spheres
 	}
 
 	public partial class SphereCollider : Collider {
 		public Vector3 center;
 		public float radius = 0.5f;
-		internal float worldRadius() { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
-		internal override Bounds worldBounds() { float r = worldRadius() * 2; return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r)); }
-		internal override float radius2() { float r = worldRadius(); return r * r; }
+		internal override Bounds worldBounds() {
+			Vector3 s = transform.lossyScale;
+			rad = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+			return new Bounds(transform.TransformPoint(center), new Vector3(rad * 2, rad * 2, rad * 2));
+		}
 	}
 
 	public partial class BoxCollider : Collider {
@@ -40,12 +45,10 @@ namespace UnityEngine {
 
 	public partial class Rigidbody : Component {
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1;
 		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) {
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
 			velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.deltaTime : force;
 		}
 		internal void move(float dt) {
@@ -63,13 +66,14 @@ namespace UnityEngine {
 
 		internal static void step() {
 			var live = new List<Collider>();
-			foreach (Component c in Engine.comps.ToArray()) {
-				if (c.destroyed || !c.gameObject.activeInHierarchy) continue;
-				if (c is Rigidbody rb && !rb.isKinematic) rb.move(Time.deltaTime);
-			}
+			var bodies = new List<Rigidbody>();
 			foreach (Component c in Engine.comps)
-				if (c is Collider col && col.enabled && !c.destroyed && c.gameObject.activeInHierarchy) { col.box = col.worldBounds(); live.Add(col); }
-			live.Sort((a, b) => a.box.min.x.CompareTo(b.box.min.x));
+				if ((c is Collider col && col.enabled || c is Rigidbody) && !c.destroyed && c.gameObject.activeInHierarchy) {
+					if (c is Rigidbody rb) bodies.Add(rb); else live.Add((Collider)c);
+				}
+			foreach (Rigidbody rb in bodies) if (!rb.isKinematic) rb.move(Time.deltaTime);
+			foreach (Collider col in live) { col.box = col.worldBounds(); col.x0 = col.box.min.x; }
+			live.Sort((a, b) => a.x0.CompareTo(b.x0));
 			var now = new HashSet<long>();
 			var begun = new List<Collider>();
 			for (int i = 0; i < live.Count; i++) {
@@ -89,16 +93,18 @@ namespace UnityEngine {
 
 		static bool touch(Collider a, Collider b) {
 			if (!a.box.Intersects(b.box)) return false;
-			float ra = a.radius2(), rb = b.radius2();
-			if (ra >= 0 && rb >= 0) { float r = Mathf.Sqrt(ra) + Mathf.Sqrt(rb); return (a.box.center - b.box.center).sqrMagnitude < r * r; }
-			if (ra >= 0) return inside(a.box.center, ra, b.box);
-			if (rb >= 0) return inside(b.box.center, rb, a.box);
-			return true;
+			if (a.rad >= 0 && b.rad >= 0) { float r = a.rad + b.rad; return (a.box.center - b.box.center).sqrMagnitude < r * r; }
+			if (a.rad >= 0) return inside(a.box.center, a.rad, b.box);
+			return b.rad < 0 || inside(b.box.center, b.rad, a.box);
 		}
-		static bool inside(Vector3 c, float r2, Bounds box) { Vector3 lo = box.min, hi = box.max; return (Vector3.Max(lo, Vector3.Min(c, hi)) - c).sqrMagnitude < r2; }
+		static bool inside(Vector3 c, float r, Bounds box) { Vector3 lo = box.min, hi = box.max; return (Vector3.Max(lo, Vector3.Min(c, hi)) - c).sqrMagnitude < r * r; }
 
 		static void enter(Collider self, Collider other) {
-			GameObject g = self.gameObject;
+			send(self.gameObject, other);
+			Rigidbody rb = self.attachedRigidbody;
+			if (rb != null && !ReferenceEquals(rb.gameObject, self.gameObject)) send(rb.gameObject, other);
+		}
+		static void send(GameObject g, Collider other) {
 			if (g.destroyed || !g.activeInHierarchy) return;
 			var arg = new object[] { other };
 			foreach (Component c in g.components.ToArray())

@@ -8,6 +8,8 @@ using UnityEngine;
 public class tk2dSpriteCollectionData : MonoBehaviour {
 }
 
+// Like the toolkit's, a sprite brings the renderer that would draw it.
+[RequireComponent(typeof(Renderer))]
 public class tk2dBaseSprite : MonoBehaviour {
 	public Color color = Color.white;
 	public Vector3 scale = Vector3.one;

@@ -1,0 +1,121 @@
+// What the boss prefabs hold beyond Builder's generic placeholder rule, per class: the concrete class a
+// base-typed field needs where the code casts it, the component a part needs, array lengths the code
+// relies on, children the code finds by name, and the parts of the body the player's rockets hit.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class BossPrefabs {
+	// "Class.field" (or "Class.fieldN" for the Nth element) -> the class of its placeholder.
+	public static readonly Dictionary<string, Type> kinds = new Dictionary<string, Type> {
+		{ "BossDracaris.balls", typeof(tk2dSprite) }, { "BossZodiax.stars", typeof(tk2dSprite) },
+		{ "BossArana.homingProjectile", typeof(ProjectileFollow) }, { "BossArana.homingProjectile1", typeof(ProjectileHoming) },
+		{ "BossGordon.ballProjectile", typeof(BossGordonExplode) }, { "BossInsecto.ballProjectile", typeof(BossGordonExplode) },
+		{ "BossMimas.sinusProjectile", typeof(ProjectileSinus) }, { "BossParadyse.spawnerProjectile", typeof(ProjectileSpawner) },
+		{ "BossOofu.ofuuProjectileP2", typeof(ProjectileOofu) }, { "BossOofu.ofuuProjectileP3", typeof(ProjectileOofu) },
+		{ "BossSparc.mainProjectile", typeof(ProjectileRandomPathFull) }, { "BossSparc.miniBossProjectile", typeof(ProjectileSparc) },
+		{ "BossKifuu.smallKifuuProjectileP1", typeof(BossKifuuSmall) }, { "BossKifuu.smallKifuuProjectileP2", typeof(BossKifuuSmall) },
+		{ "BossPacu.fadeInProjectile", typeof(ProjectileFadeInForward) },
+	};
+
+	// "Class.field" -> the number of elements the code relies on (others get Builder.arrayLength).
+	public static readonly Dictionary<string, int> lengths = new Dictionary<string, int> {
+		{ "BossFeniks.wings", 2 }, { "BossKifuu.leftLegs", 3 }, { "BossArana.homingProjectile", 6 }, { "BossKhaa.spawnSideProjectiles", 1 },
+		{ "BossTwo.follows", 0 }, { "BossChallengeTribonez.followsP1", 0 }, { "BossChallengeTribonez.followsP2", 0 }, { "BossChallengeTribonez.followsP3", 0 },
+	};
+
+	// A class, or a "Class.field" (each element), -> the children the code finds by name, "name" or "name:Component".
+	public static readonly Dictionary<string, string> children = new Dictionary<string, string> {
+		{ "ProjectileBox", "projectile1 projectile2 projectile3 projectile4" },
+		{ "ProjectileLaserLine", "projectile1 projectile2 laser:tk2dSprite" },
+		{ "BossDragonfireBabyRed", "1:tk2dSprite 2:tk2dSprite 3:tk2dSprite 4:tk2dSprite" },
+		{ "BossEight.rings", "ring:Rigidbody" },
+	};
+
+	// Boss class -> the fields whose objects are the body the rockets hit, when that is not the root.
+	public static readonly Dictionary<string, string> body = new Dictionary<string, string> {
+		{ "BossTwo", "segments" }, { "BossChallengeTribonez", "segmentsP1 segmentsP2 segmentsP3" }, { "BossSpitter", "spittersLeaf" }, { "BossSvalors", "svalor1 svalor2" }, { "BossZignal", "left right" },
+		{ "BossLunalux", "moon sun" }, { "BossHyperin", "hyperin" }, { "BossTheStorm", "clouds" }, { "BossArana", "spider" },
+		{ "BossJhonny", "jhonny" }, { "BossKhaa", "head" }, { "BossKifuu", "bigKifuu" }, { "BossRibbetz", "ribbetz" }, { "BossZodiax", "stars" },
+	};
+
+	// Boss class -> "part>parent": the parts that sit on a moving piece of the body, "a+b" several parents
+	// (the Nth part goes on the Nth), "clouds2" the second element of an array.
+	public static readonly Dictionary<string, string> parents = new Dictionary<string, string> {
+		{ "BossTwo", "mainEye>segments1 sideEyes>segments spawnSideProjectile>segments spawnMainProjectile>segments1" },
+		{ "BossChallengeTribonez", "segmentsP1>transP1 eyeP1>transP1 spawnSideProjectilesP1>transP1 spawnCircleExpandProjectileP1>transP1 " +
+			"segmentsP2>transP2 eyeP2>transP2 spawnCircleRotateProjectileP2>transP2 segmentsP3>transP3 eyeP3>transP3 spawnMainProjectileP3>transP3" },
+		{ "BossSvalors", "spawnMainProjectile1>svalor1 spawnMainProjectile2>svalor2 spawnConnectProjectile>svalor1" },
+		{ "BossSpitter", "spittersLeaf>transTopSpitters spawnFireballProjectiles>spittersLeaf" },
+		{ "BossZignal", "spawnLaserProjectile>left+right satDish>left+right" },
+		{ "BossLunalux", "spawnMoonProjectile>moon spawnSunProjectile>sun sunSpikesBig>sun sunSpikesSmall>sun" },
+		{ "BossHyperin", "spawnMainProjectile>hyperin eye>hyperin" },
+		{ "BossTheStorm", "spawnRaindrops1>clouds1 spawnRaindrops2>clouds2 spawnRaindrops3>clouds3 spawnRaindrops4>clouds4 spawnSnow2>clouds2 spawnSnow3>clouds3 spawnLightning4>clouds4" },
+		{ "BossArana", "spawnHoming>spider eyes>spider leftLegs>spider rightLegs>spider" },
+		{ "BossJhonny", "spawnBananasP1>jhonny spawnBananasP2>jhonny spawnBananasP3>jhonny spawnCurvedProjectile>jhonny" },
+		{ "BossKhaa", "spawnFadeInProjectile>head spawnMainProjectile>head" },
+		{ "BossKifuu", "spawnScaleRotate>bigKifuu leftLegs>bigKifuu rightLegs>bigKifuu eyes>bigKifuu" },
+		{ "BossRibbetz", "leftLegs>ribbetz rightLegs>ribbetz eyes>ribbetz" },
+	};
+
+	// Boss class -> "segments:follows": a chain where each segment follows the one before it.
+	public static readonly Dictionary<string, string> chains = new Dictionary<string, string> {
+		{ "BossTwo", "segments:follows" }, { "BossChallengeTribonez", "segmentsP1:followsP1 segmentsP2:followsP2 segmentsP3:followsP3" },
+	};
+
+	public const float bodyRadius = 32;
+
+	static Type type(string name) {
+		return typeof(Boss).Assembly.GetType(name) ?? typeof(Transform).Assembly.GetType("UnityEngine." + name);
+	}
+
+	public static Type kind(string key) { Type t; return kinds.TryGetValue(key, out t) ? t : null; }
+
+	// Adds the named children that key calls for under c.
+	public static void addChildren(Component c, string key) {
+		string spec;
+		if (!children.TryGetValue(key, out spec)) return;
+		foreach (string s in spec.Split(' ')) {
+			string[] p = s.Split(':');
+			GameObject go = Builder.obj(p[0], c.transform);
+			if (p.Length > 1) go.AddComponent(type(p[1]));
+		}
+	}
+
+	// The objects of a field of b: "name" all of them, "nameN" the Nth element.
+	static List<Transform> parts(Boss b, string name) {
+		var r = new List<Transform>();
+		System.Reflection.FieldInfo f = b.GetType().GetField(name) ?? b.GetType().GetField(name.TrimEnd("0123456789".ToCharArray()));
+		object v = f.GetValue(b);
+		foreach (object o in v is Array a ? a : new[] { v }) r.Add(((Component)o).transform);
+		if (f.Name != name) r = new List<Transform> { r[int.Parse(name.Substring(f.Name.Length)) - 1] };
+		return r;
+	}
+
+	// The boss's own structure, once its fields are filled.
+	public static void finish(Boss b) {
+		string spec, type = b.GetType().Name;
+		if (parents.TryGetValue(type, out spec))
+			foreach (string s in spec.Split(' ')) {
+				string[] p = s.Split('>');
+				var on = new List<Transform>();
+				foreach (string q in p[1].Split('+')) on.AddRange(parts(b, q));
+				List<Transform> part = parts(b, p[0]);
+				for (int i = 0; i < part.Count; i++) part[i].parent = on[i % on.Count];
+			}
+		if (chains.TryGetValue(type, out spec))
+			foreach (string s in spec.Split(' ')) {
+				string[] p = s.Split(':');
+				List<Transform> seg = parts(b, p[0]);
+				BossTwoFollow[] follows = new BossTwoFollow[seg.Count - 1];
+				for (int i = 1; i < seg.Count; i++) (follows[i - 1] = seg[i].gameObject.AddComponent<BossTwoFollow>()).target = seg[i - 1];
+				b.GetType().GetField(p[1]).SetValue(b, follows);
+			}
+		// The body: a kinematic Rigidbody on the root gets the hits of every collider below it.
+		b.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		if (body.TryGetValue(type, out spec)) {
+			UnityEngine.Object.DestroyImmediate(b.GetComponent<Collider>());
+			foreach (string f in spec.Split(' ')) foreach (Transform t in parts(b, f)) t.gameObject.AddComponent<SphereCollider>().radius = bodyRadius;
+		} else b.GetComponent<SphereCollider>().radius = bodyRadius;
+	}
+}

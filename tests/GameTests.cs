@@ -1,0 +1,97 @@
+// The game jobs, G1 to G7, through the host: menu -> level -> upgrades -> play -> the end.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class GameTests {
+	static Dictionary<string, object> prefs(params object[] kv) {
+		Dictionary<string, object> d = new Dictionary<string, object>();
+		for (int i = 0; i < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
+		return d;
+	}
+
+	[Fact]
+	public void G1_the_level_brings_its_player_boss_colours_doodas_and_music() {
+		Host h = Play.start(prefs("CHAP_UNLOCKED2", 1, "PROGRESSAIR", 0));
+		Play.toLevel(h, BOSS.AIR_BEEZEE + 1);
+		Assert.Equal(PLAYER.AIR, GameSettings.i.getCurrentLevel().player);
+		Assert.NotNull(Player.i);
+		Assert.IsType<BossPreyline>(BossManager.i.currentBoss);
+		Assert.Equal(new Color(.92f, 1.0f, .0f), BG.i.getBG().color);
+		Play.run(h, "tap GUIManager/upgradeScreen/PLAY", "tap GUIManager/instructionScreen/CONTINUE", "wait 0.5");
+		Assert.Equal(new Color(.89f, .97f, .0f), GUIManager.i.livesScreen.GetChild(0).GetComponent<tk2dSprite>().color);
+		Assert.True(Object.FindObjectsOfType(typeof(Dooda)).Length > 10);
+		AudioSource music = SoundManager.i.GetComponents<AudioSource>()[1];
+		Assert.Equal("bground_air", music.clip.name);
+		Assert.True(music.isPlaying);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void G2_upgrades_and_power_ups_are_bought_with_the_chapter_money() {
+		Host h = Play.start(prefs("MONEYBLU", 450f));
+		Play.toLevel(h, BOSS.BLU_MOORISH);
+		Assert.Equal("450$", Play.shown(h, "GUIManager/upgradeScreen/moneyTextUpgrade"));
+		Play.run(h, "tap GUIManager/upgradeScreen/DAMAGE", "tap GUIManager/upgradeScreen/DAMAGE");
+		Assert.Equal("damage 2/5  300$", Play.shown(h, "GUIManager/upgradeScreen/DAMAGE/text"));
+		Assert.Equal("150$", Play.shown(h, "GUIManager/upgradeScreen/moneyTextUpgrade"));
+		// 300 is more than is left: refused.
+		h.run("tap GUIManager/upgradeScreen/DAMAGE");
+		Assert.Equal(2, GameSettings.i.getUpgradeIndex(UPGRADE.DAMAGE));
+		Play.run(h, "tap GUIManager/upgradeScreen/LIFE", "tap GUIManager/upgradeScreen/POWERUPS", "wait 0.5");
+		Assert.Equal(3, Player.i.lives);
+		Assert.Equal("50$", Play.shown(h, "GUIManager/powerupScreen/moneyTextPowerup"));
+		Play.run(h, "tap GUIManager/powerupScreen/SLOWTIME", "wait 0.5");
+		Assert.Equal("slow time", Play.shown(h, "GUIManager/powerupInfoScreen/powerupInfoHeader"));
+		h.run("tap GUIManager/powerupInfoScreen/BUY_POWERUP");
+		Assert.Equal("NONE", GameSettings.i.getPowerup());
+		GameSettings.i.saveMoney(200);
+		h.run("tap GUIManager/powerupInfoScreen/BUY_POWERUP");
+		Assert.Equal("SLOWTIME", GameSettings.i.getPowerup());
+		Assert.Equal("slow time", Play.shown(h, "GUIManager/powerupScreen/powerupActiveName"));
+		Play.run(h, "tap GUIManager/powerupScreen/POWERUPS_BACK", "wait 0.5");
+		Assert.True(Play.active("GUIManager/upgradeScreen/PLAY"));
+		Assert.Equal(100f, PlayerPrefs.GetFloat("MONEYBLU", 0));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void G3_instructions_countdown_and_boss_name() {
+		Host h = Play.start();
+		Play.toLevel(h, BOSS.BLU_MOORISH);
+		Play.run(h, "tap GUIManager/upgradeScreen/PLAY", "wait 0.5");
+		Assert.Equal(STATE.INSTRUCTIONS, Game.i.state);
+		h.run("show");
+		Assert.Contains("GUIManager/instructionScreen/instruction(Clone): defeat moorish by:", h.output);
+		Play.run(h, "tap GUIManager/instructionScreen/CONTINUE", "wait 0.5");
+		Assert.Equal("3", Play.shown(h, "GUIManager/countdownScreen/countdownText"));
+		h.wait(1);
+		Assert.Equal("2", Play.shown(h, "GUIManager/countdownScreen/countdownText"));
+		h.wait(2);
+		Assert.Equal("GO!", Play.shown(h, "GUIManager/countdownScreen/countdownText"));
+		Assert.Equal(STATE.PLAY, Game.i.state);
+		Assert.Equal("1. moorish", Play.shown(h, "GUIManager/bossNameScreen/bossNameText"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void G5_lifting_the_finger_pauses_and_touching_the_ship_resumes() {
+		Host h = Play.start(prefs("SHOWINSTRUCTIONS", 0));
+		Play.toLevel(h, BOSS.BLU_MOORISH);
+		Play.run(h, "tap GUIManager/upgradeScreen/PLAY", "wait 3.5", "down 240 120", "move 240 220", "wait 1", "up");
+		Assert.Equal(STATE.PAUSE, Game.i.state);
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(Play.active("GUIManager/pauseScreen/pauseStats"));
+		float t = Player.i.gameTime;
+		Play.run(h, "wait 1", "down 100 100", "wait 0.1");
+		Assert.Equal(STATE.PAUSE, Game.i.state);
+		Assert.Equal(t, Player.i.gameTime);
+		// The ship is at y 300: the finger goes back on it.
+		Play.run(h, "up", "down 240 220", "wait 0.5");
+		Assert.Equal(STATE.PLAY, Game.i.state);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(Play.active("GUIManager/pauseScreen/pauseStats"));
+		Assert.True(Player.i.gameTime > t);
+		Assert.Empty(Engine.errors);
+	}
+}
