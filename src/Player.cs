@@ -266,8 +266,8 @@ public class Player : Collider2 {
 		if (lives < 0) {
 			isDead = true;
 			SoundManager.i.playFX(SOUND.player_die);
+			Game.i.StartCoroutine(Game.i.finishGame());
 			Utils.hideAllChilds(trans);
-			StartCoroutine(Game.i.finishGame());
 			return;
 		}
 		SoundManager.i.playFX(SOUND.player_hit);

@@ -33,7 +33,7 @@ public class BossTests {
 		// More rockets, faster, and more lives; the damage stays at one a rocket, so a volley never takes
 		// a whole phase's share of the health and every phase shows for a frame at least.
 		foreach (string upgrade in (System.Environment.GetEnvironmentVariable("UPG") ?? "ROCKETS ATKSPEED LIFE").Split(" "))
-			for (int i = 0; i < 5; i++) h.run("tap GUIManager/upgradeScreen/" + upgrade);
+			for (int i = 0; i < (upgrade.Contains(":") ? int.Parse(upgrade.Split(':')[1]) : 5); i++) h.run("tap GUIManager/upgradeScreen/" + upgrade.Split(':')[0]);
 		//Assert.Equal("0$", Play.shown(h, "GUIManager/upgradeScreen/moneyTextUpgrade"));
 
 		Play.fight(h, 60);

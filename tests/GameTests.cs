@@ -94,4 +94,95 @@ public class GameTests {
 		Assert.True(Player.i.gameTime > t);
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void G4_the_fight() {
+		Host h = Play.start(prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 1000f));
+		Play.toLevel(h, BOSS.BLU_MOORISH);
+		Play.run(h, "tap GUIManager/upgradeScreen/LIFE", "tap GUIManager/upgradeScreen/LIFE", "tap GUIManager/upgradeScreen/POWERUPS", "wait 0.5",
+			"tap GUIManager/powerupScreen/SIDEROCKETS", "tap GUIManager/powerupInfoScreen/BUY_POWERUP", "tap GUIManager/powerupScreen/POWERUPS_BACK", "wait 0.5",
+			"tap GUIManager/upgradeScreen/PLAY", "wait 3.5");
+		// The finger moves the ship, clamped to the screen.
+		Play.run(h, "down 240 120", "move 100 120", "move -50 900");
+		Assert.Equal(new Vector3(0, 800, 0), Player.i.trans.position);
+		Play.run(h, "move 240 120", "wait 0.5");
+		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(ProjectilePlayerForward)).Length > 0);
+		int lives = Player.i.lives, fewestLives = lives, mostRockets = 0;
+		float health = 1;
+		bool powerup = false;
+		Play.fight(h, 60, () => {
+			fewestLives = Mathf.Min(fewestLives, Player.i.lives);
+			health = Mathf.Min(health, GUIManager.i.healthbar.scale.x / 120);
+			powerup |= GUIManager.i.powerupIconIngame.gameObject.activeSelf;
+			mostRockets = Mathf.Max(mostRockets, UnityEngine.Object.FindObjectsOfType(typeof(ProjectilePlayerForward)).Length);
+		});
+		Assert.Contains("P1,P2,P3", string.Join(",", Play.phases));
+		Assert.True(health < 0.33f);
+		Assert.True(Player.i.moneyCollected > 0);
+		Assert.True(powerup);
+		Assert.True(fewestLives < lives);
+		Assert.True(Player.i.score > 0);
+		Assert.Equal(Player.i.score.ToString(), GUIManager.i.scoreText.text);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void G7_losing_shows_the_lost_screen_and_counts_the_death() {
+		Host h = Play.start(prefs("SHOWINSTRUCTIONS", 0));
+		Play.toLevel(h, BOSS.BLU_MOORISH);
+		// The ship stays where the boss's shots come down.
+		Play.run(h, "tap GUIManager/upgradeScreen/PLAY", "wait 3.5", "down 240 120");
+		for (int i = 0; i < 60 && Game.i.state == STATE.PLAY; i++) h.wait(1);
+		Assert.True(Player.i.isDead);
+		Assert.Equal(STATE.FINISHEDLOST, Game.i.state);
+		h.wait(1.5f);
+		Assert.True(Play.active("GUIManager/finishedScreen/RETRY"));
+		Assert.False(Play.active("GUIManager/finishedScreen/winButtons"));
+		Assert.Equal(1, GameSettings.i.getCurrentStats().totalDeaths);
+		Assert.Equal(0, GameSettings.i.getCurrentStats().totalLevelsCompleted);
+		Assert.Equal(-1, PlayerPrefs.GetInt("PROGRESSBLU", -1));
+		Play.run(h, "tap GUIManager/finishedScreen/RETRY", "wait 0.5");
+		Assert.Equal(STATE.UPGRADE, Game.i.state);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void G6_winning_saves_the_run_and_submits_it_to_play_games() {
+		Host h = Play.start(prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 4500f));
+		Play.run(h, "wait 1", "tap Menu2/start/GPG_ACHIEVEMENTS", "tap Menu2/transGPGPopup/transGPGSignin/GPG_SIGNIN", "wait 0.5");
+		Play.toLevel(h, BOSS.BLU_MOORISH);
+		foreach (string upgrade in new[] { "ROCKETS", "ATKSPEED", "LIFE" })
+			for (int i = 0; i < 5; i++) h.run("tap GUIManager/upgradeScreen/" + upgrade);
+		// The first submission fails: the failure mark, then a retry succeeds.
+		Prime31.PlayGameServices.failNext = true;
+		Play.fight(h, 60);
+		Assert.Equal(STATE.FINISHEDWON, Game.i.state);
+		Assert.True(Play.active("GUIManager/gpgScreen/gpgLoading"));
+		h.wait(1.5f);
+		Assert.True(Play.active("GUIManager/gpgScreen/gpgFail"));
+		Assert.Single(GPG.i.savedScores);
+		Play.run(h, "tap GUIManager/gpgScreen/gpgFail", "wait 0.1");
+		Assert.True(Play.active("GUIManager/gpgScreen/gpgSucces"));
+		Assert.Empty(GPG.i.savedScores);
+		Assert.Empty(GPG.i.savedAchievements);
+		int score = Player.i.score;
+		Assert.Equal(score, Prime31.PlayGameServices.scores["LEADERBOARD_ID_BLU_MOORISH"]);
+		Assert.Equal(1, Prime31.PlayGameServices.scores["LEADERBOARD_ID_OVERALL"]);
+		Assert.Contains("ACHIEVEMENT_ID_DEFEAT_BLU_MOORISH", Prime31.PlayGameServices.achievements);
+		// What the run saved.
+		int stars = GameSettings.i.getStarsAmount();
+		Assert.Equal(stars, GUIManager.i.starsSprites.Length - System.Array.FindAll(GUIManager.i.starsSprites, s => !s.gameObject.activeSelf).Length);
+		Assert.Equal(score, PlayerPrefs.GetFloat("HIGHSCOREBLU_MOORISH", 0));
+		Assert.Equal(score.ToString(), Play.shown(h, "GUIManager/finishedScreen/highscore"));
+		Assert.Equal(Player.i.moneyCollected, PlayerPrefs.GetFloat("MONEYBLU", 0));
+		Assert.Equal(0, PlayerPrefs.GetInt("PROGRESSBLU", -1));
+		Play.run(h, "tap GUIManager/finishedScreen/STATS", "wait 0.5");
+		Assert.Equal("levels completed: 1", Play.shown(h, "GUIManager/statsScreen/statsLevelsCompleted"));
+		Play.run(h, "tap GUIManager/statsScreen/STATS_BACK", "wait 0.5", "tap GUIManager/finishedScreen/MENU", "wait 0.5");
+		// Back on the map: the next level is open and the arrow follows its path.
+		Assert.Equal(MENUSTATE2.MAIN, Menu2.i.currentState);
+		Assert.True(Menu2.i.levelGameObjects2[1]._unlocked);
+		Assert.True(Play.active("Menu2/arrow"));
+		Assert.Empty(Engine.errors);
+	}
 }

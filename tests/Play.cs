@@ -20,6 +20,7 @@ public static class Play {
 		Prime31.PlayGameServices.achievements.Clear();
 		Store.paid = false;
 		Store.isReady = true;
+		UnityEngine.Random.seed = 0;
 		if (prefs != null)
 			foreach (KeyValuePair<string, object> p in prefs) {
 				if (p.Value is int i) PlayerPrefs.SetInt(p.Key, i);
@@ -68,7 +69,7 @@ public static class Play {
 
 	// Plays the fight: the finger keeps the ship under the lowest part of the boss that takes hits
 	// until the run ends or time is up.
-	public static void fight(Host h, float seconds) {
+	public static void fight(Host h, float seconds, Action each = null) {
 		phases.Clear();
 		run(h, "tap GUIManager/upgradeScreen/PLAY", "wait 0.5");
 		if (active("GUIManager/instructionScreen/CONTINUE")) run(h, "tap GUIManager/instructionScreen/CONTINUE");
@@ -78,6 +79,7 @@ public static class Play {
 		for (int f = 0; f < seconds / Host.frame && (Game.i.state == STATE.PLAY || Game.i.state == STATE.INTRO); f++) {
 			Boss boss = BossManager.i.currentBoss;
 			if (phases.Count == 0 || phases[phases.Count - 1] != boss.phase) phases.Add(boss.phase);
+			if (each != null) each();
 			h.run("move " + aim(boss).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (ship.y - 80));
 		}
 	}
@@ -90,6 +92,9 @@ public static class Play {
 	// boss shots are coming down.
 	static float aim(Boss boss) {
 		Vector3 ship = Player.i.trans.position;
+		// Falling coins and power-up pickups come first.
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Coin)))
+			if (((Component)o).transform.position.y > ship.y) return ((Component)o).transform.position.x;
 		float target = boss.transform.position.x, near = float.MaxValue;
 		var hittable = new List<Collider>(boss.GetComponentsInChildren<Collider>());
 		foreach (Type t in parts) foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(t)) hittable.AddRange(((Component)o).GetComponents<Collider>());

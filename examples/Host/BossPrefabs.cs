@@ -34,7 +34,7 @@ public static class BossPrefabs {
 
 	// Boss class -> the fields whose objects are the body the rockets hit, when that is not the root.
 	public static readonly Dictionary<string, string> body = new Dictionary<string, string> {
-		{ "BossTwo", "segments" }, { "BossChallengeTribonez", "segmentsP1 segmentsP2 segmentsP3" }, { "BossSpitter", "spittersLeaf" }, { "BossSvalors", "svalor1 svalor2" }, { "BossZignal", "left right" },
+		{ "BossTwo", "segments1" }, { "BossChallengeTribonez", "segmentsP11 segmentsP21 segmentsP31" }, { "BossSpitter", "spittersLeaf" }, { "BossSvalors", "svalor1 svalor2" }, { "BossZignal", "left right" },
 		{ "BossLunalux", "moon sun" }, { "BossHyperin", "hyperin" }, { "BossTheStorm", "clouds" }, { "BossArana", "spider" },
 		{ "BossJhonny", "jhonny" }, { "BossKhaa", "head" }, { "BossKifuu", "bigKifuu" }, { "BossRibbetz", "ribbetz" }, { "BossZodiax", "stars" },
 	};

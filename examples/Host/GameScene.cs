@@ -120,6 +120,11 @@ public static class GameScene {
 		gui.life.gameObject.AddComponent<ColorChangerLife>();
 		Builder.add<ColorChangerHeader>("header", g);
 		Builder.buttons(game, name => screenOf[name]);
+		// The failure mark itself is the button that retries the submission.
+		UnityEngine.Object.DestroyImmediate(g.Find("gpgScreen/GPG_RETRY").gameObject);
+		tk2dButton again = gui.gpgFail.gameObject.AddComponent<tk2dButton>();
+		again.targetObject = game.gameObject;
+		again.messageName = "onClickGPG_RETRY";
 		foreach (KeyValuePair<string, string[]> s in screens)
 			if (s.Key != "livesScreen") Utils.hideAllChilds(g.Find(s.Key));
 		Utils.hideAllChilds(gui.life.transform);
