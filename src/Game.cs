@@ -32,17 +32,13 @@ public class Game : MonoBehaviour {
 
 	void Start() {
 		foreach(UPGRADE _upgrade in System.Enum.GetValues(typeof(UPGRADE))) {
-			tk2dButton b = (tk2dButton)Instantiate(upgradeButton);
-			b.name = _upgrade.ToString();
-			b.ButtonPressedEvent += onClickUpgrade;
+			tk2dButton b = makeButton(upgradeButton, _upgrade.ToString(), onClickUpgrade);
 			upgradeButtons[b] = _upgrade;
 			GUIManager.i.addUpgradeButton((int)_upgrade, b.transform);
 			setUpgradeText(b);
 		}
 		foreach(POWERUP _powerup in System.Enum.GetValues(typeof(POWERUP))) {
-			tk2dButton b = (tk2dButton)Instantiate(powerupButton);
-			b.name = _powerup.ToString();
-			b.ButtonPressedEvent += onClickPowerup;
+			tk2dButton b = makeButton(powerupButton, _powerup.ToString(), onClickPowerup);
 			powerupButtons[b] = _powerup;
 			GUIManager.i.addPowerupButton((int)_powerup, b.transform);
 			setText(b, powerupNames[(int)_powerup] + "  " + powerupPrice + "$");
@@ -60,6 +56,13 @@ public class Game : MonoBehaviour {
 			Time.timeScale = playTimeScale;
 			GUIManager.i.hidePauseScreen();
 		}
+	}
+
+	tk2dButton makeButton(tk2dButton _prefab, string _name, tk2dButton.ButtonHandlerDelegate _onClick) {
+		tk2dButton b = (tk2dButton)Instantiate(_prefab);
+		b.name = _name;
+		b.ButtonPressedEvent += _onClick;
+		return b;
 	}
 
 	void setText(tk2dButton _button, string _text) {

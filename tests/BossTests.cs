@@ -16,7 +16,7 @@ public class BossTests {
 		CHAPTER chapter = (CHAPTER)((int)boss % 300 / 10 + 1);
 		// The chapter played through and unlocked, money for three upgrades bought to the top, no instructions.
 		Host h = Play.start(new Dictionary<string, object> {
-			{ "PROGRESS" + chapter, 9 }, { "CHAP_UNLOCKED" + (int)chapter, 1 }, { "MONEY" + chapter, 4500f }, { "SHOWINSTRUCTIONS", 0 },
+			{ "PROGRESS" + chapter, 9 }, { "CHAP_UNLOCKED" + (int)chapter, 1 }, { "MONEY" + chapter, 6000f }, { "SHOWINSTRUCTIONS", 0 },
 		});
 		if (chapter == CHAPTER.JUN) {
 			// The paid chapter is bought in its level popup (once per run of the tests: the store keeps it), then back to the start screen.

@@ -4,15 +4,9 @@ using UnityEngine;
 using Xunit;
 
 public class GameTests {
-	static Dictionary<string, object> prefs(params object[] kv) {
-		Dictionary<string, object> d = new Dictionary<string, object>();
-		for (int i = 0; i < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
-		return d;
-	}
-
 	[Fact]
 	public void G1_the_level_brings_its_player_boss_colours_doodas_and_music() {
-		Host h = Play.start(prefs("CHAP_UNLOCKED2", 1, "PROGRESSAIR", 0));
+		Host h = Play.start(Play.prefs("CHAP_UNLOCKED2", 1, "PROGRESSAIR", 0));
 		Play.toLevel(h, BOSS.AIR_BEEZEE + 1);
 		Assert.Equal(PLAYER.AIR, GameSettings.i.getCurrentLevel().player);
 		Assert.NotNull(Player.i);
@@ -29,7 +23,7 @@ public class GameTests {
 
 	[Fact]
 	public void G2_upgrades_and_power_ups_are_bought_with_the_chapter_money() {
-		Host h = Play.start(prefs("MONEYBLU", 450f));
+		Host h = Play.start(Play.prefs("MONEYBLU", 450f));
 		Play.toLevel(h, BOSS.BLU_MOORISH);
 		Assert.Equal("450$", Play.shown(h, "GUIManager/upgradeScreen/moneyTextUpgrade"));
 		Play.run(h, "tap GUIManager/upgradeScreen/DAMAGE", "tap GUIManager/upgradeScreen/DAMAGE");
@@ -76,7 +70,7 @@ public class GameTests {
 
 	[Fact]
 	public void G5_lifting_the_finger_pauses_and_touching_the_ship_resumes() {
-		Host h = Play.start(prefs("SHOWINSTRUCTIONS", 0));
+		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0));
 		Play.toLevel(h, BOSS.BLU_MOORISH);
 		Play.run(h, "tap GUIManager/upgradeScreen/PLAY", "wait 3.5", "down 240 120", "move 240 220", "wait 1", "up");
 		Assert.Equal(STATE.PAUSE, Game.i.state);
@@ -97,7 +91,7 @@ public class GameTests {
 
 	[Fact]
 	public void G4_the_fight() {
-		Host h = Play.start(prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 1000f));
+		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 1000f));
 		Play.toLevel(h, BOSS.BLU_MOORISH);
 		Play.run(h, "tap GUIManager/upgradeScreen/LIFE", "tap GUIManager/upgradeScreen/LIFE", "tap GUIManager/upgradeScreen/POWERUPS", "wait 0.5",
 			"tap GUIManager/powerupScreen/SIDEROCKETS", "tap GUIManager/powerupInfoScreen/BUY_POWERUP", "tap GUIManager/powerupScreen/POWERUPS_BACK", "wait 0.5",
@@ -128,7 +122,7 @@ public class GameTests {
 
 	[Fact]
 	public void G7_losing_shows_the_lost_screen_and_counts_the_death() {
-		Host h = Play.start(prefs("SHOWINSTRUCTIONS", 0));
+		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0));
 		Play.toLevel(h, BOSS.BLU_MOORISH);
 		// The ship stays where the boss's shots come down.
 		Play.run(h, "tap GUIManager/upgradeScreen/PLAY", "wait 3.5", "down 240 120");
@@ -148,7 +142,7 @@ public class GameTests {
 
 	[Fact]
 	public void G6_winning_saves_the_run_and_submits_it_to_play_games() {
-		Host h = Play.start(prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 4500f));
+		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 4500f));
 		Play.run(h, "wait 1", "tap Menu2/start/GPG_ACHIEVEMENTS", "tap Menu2/transGPGPopup/transGPGSignin/GPG_SIGNIN", "wait 0.5");
 		Play.toLevel(h, BOSS.BLU_MOORISH);
 		foreach (string upgrade in new[] { "ROCKETS", "ATKSPEED", "LIFE" })

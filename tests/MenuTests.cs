@@ -4,12 +4,6 @@ using UnityEngine;
 using Xunit;
 
 public class MenuTests {
-	static Dictionary<string, object> prefs(params object[] kv) {
-		Dictionary<string, object> d = new Dictionary<string, object>();
-		for (int i = 0; i < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
-		return d;
-	}
-
 	[Fact]
 	public void M1_start_screen_and_escape_navigation() {
 		Host h = Play.start();
@@ -38,7 +32,7 @@ public class MenuTests {
 
 	[Fact]
 	public void M2_map_scrolls_and_shows_progress() {
-		Host h = Play.start(prefs("PROGRESSBLU", 1, "HIGHSCOREBLU_MOORISH", 2000f));
+		Host h = Play.start(Play.prefs("PROGRESSBLU", 1, "HIGHSCOREBLU_MOORISH", 2000f));
 		Play.run(h, "wait 1", "tap Menu2/start/Main", "wait 3");
 		LevelGameObject first = Menu2.i.levelGameObjects2[0], current = Menu2.i.levelGameObjects2[2], locked = Menu2.i.levelGameObjects2[3];
 		Assert.Equal(Color.white, first.transform.Find("index").GetComponent<tk2dTextMesh>().color);
@@ -64,7 +58,7 @@ public class MenuTests {
 
 	[Fact]
 	public void M3_level_popup() {
-		Host h = Play.start(prefs("PROGRESSBLU", 9, "HIGHSCOREBLU_MOORISH", 500f));
+		Host h = Play.start(Play.prefs("PROGRESSBLU", 9, "HIGHSCOREBLU_MOORISH", 500f));
 		Play.run(h, "wait 1", "tap Menu2/start/Main", "wait 3", "tap 0", "wait 1");
 		Assert.Equal(MENUSTATE2.LEVEL_INFO, Menu2.i.currentState);
 		Assert.Equal("1", Play.shown(h, "Menu2/transLevelPopup/index/text"));
@@ -86,7 +80,7 @@ public class MenuTests {
 
 	[Fact]
 	public void M4_chapter_stats_and_reset() {
-		Host h = Play.start(prefs("PROGRESSBLU", 3, "STATS_DEATHSBLU", 4, "STATS_LEVCOMPLETEDBLU", 5, "MONEYBLU", 900f, "UPGRADE_BLU_DAMAGE", 2, "POWERUP_BLU", "SLOWTIME"));
+		Host h = Play.start(Play.prefs("PROGRESSBLU", 3, "STATS_DEATHSBLU", 4, "STATS_LEVCOMPLETEDBLU", 5, "MONEYBLU", 900f, "UPGRADE_BLU_DAMAGE", 2, "POWERUP_BLU", "SLOWTIME"));
 		Play.run(h, "wait 1", "tap Menu2/start/Main", "wait 3", "tap 'chapter1'/stats_button", "wait 1");
 		Assert.Equal(MENUSTATE2.STATS, Menu2.i.currentState);
 		Assert.Equal("total deaths: 4", Play.shown(h, "Menu2/transStatsPopup/deaths/text"));
@@ -125,7 +119,7 @@ public class MenuTests {
 		Assert.Empty(Engine.errors);
 	}
 
-	static Dictionary<string, object> junOpen = prefs("CHAP_UNLOCKED3", 1);
+	static Dictionary<string, object> junOpen = Play.prefs("CHAP_UNLOCKED3", 1);
 
 	[Fact]
 	public void M6_wrong_or_empty_promo_code_is_refused() {
@@ -184,7 +178,7 @@ public class MenuTests {
 
 	[Fact]
 	public void M9_rate_popup_on_the_seventh_start() {
-		Host h = Play.start(prefs("TIMES_PLAYED", 5));
+		Host h = Play.start(Play.prefs("TIMES_PLAYED", 5));
 		h.wait(1);
 		Assert.False(Play.active("Menu2/transRatePopup"));
 		h = Play.again();

@@ -33,6 +33,12 @@ public static class Play {
 		return h;
 	}
 
+	public static Dictionary<string, object> prefs(params object[] kv) {
+		Dictionary<string, object> d = new Dictionary<string, object>();
+		for (int i = 0; i < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
+		return d;
+	}
+
 	// A later start on the same save folder.
 	public static Host again() {
 		Host h = new Host(Engine.dataPath);
@@ -66,11 +72,21 @@ public static class Play {
 
 	// The boss phases the last fight went through, in order.
 	public static readonly List<BOSSPHASE> phases = new List<BOSSPHASE>();
+	static void note(BOSSPHASE p) { if (phases.Count == 0 || phases[phases.Count - 1] != p) phases.Add(p); }
+
+	// On each pooled coin: the boss drops coins at each phase change and at its death, inside the hit that
+	// did it, so a coin coming out notes the phase even when one frame's hits go through two phases.
+	class DropWatch : MonoBehaviour {
+		void OnEnable() { if (BossManager.i != null && BossManager.i.currentBoss != null) note(BossManager.i.currentBoss.phase); }
+	}
 
 	// Plays the fight: the finger keeps the ship under the lowest part of the boss that takes hits
 	// until the run ends or time is up.
 	public static void fight(Host h, float seconds, Action each = null) {
 		phases.Clear();
+		note(BossManager.i.currentBoss.phase);
+		foreach (GameObject g in Engine.roots())
+			if (g.GetComponent<Coin>() != null && g.GetComponent<Coin>().GetType() == typeof(Coin) && g.GetComponent<DropWatch>() == null) g.AddComponent<DropWatch>();
 		run(h, "tap GUIManager/upgradeScreen/PLAY", "wait 0.5");
 		if (active("GUIManager/instructionScreen/CONTINUE")) run(h, "tap GUIManager/instructionScreen/CONTINUE");
 		run(h, "wait 3.5");
@@ -78,7 +94,7 @@ public static class Play {
 		h.run("down " + ship.x + " " + (ship.y - 80));
 		for (int f = 0; f < seconds / Host.frame && (Game.i.state == STATE.PLAY || Game.i.state == STATE.INTRO); f++) {
 			Boss boss = BossManager.i.currentBoss;
-			if (phases.Count == 0 || phases[phases.Count - 1] != boss.phase) phases.Add(boss.phase);
+			note(boss.phase);
 			if (each != null) each();
 			h.run("move " + aim(boss).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (ship.y - 80));
 		}
@@ -92,9 +108,9 @@ public static class Play {
 	// boss shots are coming down.
 	static float aim(Boss boss) {
 		Vector3 ship = Player.i.trans.position;
-		// Falling coins and power-up pickups come first.
+		// Falling coins and power-up pickups come first, once they are about to reach the ship.
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Coin)))
-			if (((Component)o).transform.position.y > ship.y) return ((Component)o).transform.position.x;
+			if (((Component)o).transform.position.y > ship.y && ((Component)o).transform.position.y < ship.y + 120) return ((Component)o).transform.position.x;
 		float target = boss.transform.position.x, near = float.MaxValue;
 		var hittable = new List<Collider>(boss.GetComponentsInChildren<Collider>());
 		foreach (Type t in parts) foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(t)) hittable.AddRange(((Component)o).GetComponents<Collider>());

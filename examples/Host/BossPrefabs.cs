@@ -34,15 +34,15 @@ public static class BossPrefabs {
 
 	// Boss class -> the fields whose objects are the body the rockets hit, when that is not the root.
 	public static readonly Dictionary<string, string> body = new Dictionary<string, string> {
-		{ "BossTwo", "segments1" }, { "BossChallengeTribonez", "segmentsP11 segmentsP21 segmentsP31" }, { "BossSpitter", "spittersLeaf" }, { "BossSvalors", "svalor1 svalor2" }, { "BossZignal", "left right" },
+		{ "BossTwo", "segments@1" }, { "BossChallengeTribonez", "segmentsP1@1 segmentsP2@1 segmentsP3@1" }, { "BossSpitter", "spittersLeaf" }, { "BossSvalors", "svalor1 svalor2" }, { "BossZignal", "left right" },
 		{ "BossLunalux", "moon sun" }, { "BossHyperin", "hyperin" }, { "BossTheStorm", "clouds" }, { "BossArana", "spider" },
 		{ "BossJhonny", "jhonny" }, { "BossKhaa", "head" }, { "BossKifuu", "bigKifuu" }, { "BossRibbetz", "ribbetz" }, { "BossZodiax", "stars" },
 	};
 
 	// Boss class -> "part>parent": the parts that sit on a moving piece of the body, "a+b" several parents
-	// (the Nth part goes on the Nth), "clouds2" the second element of an array.
+	// (the Nth part goes on the Nth), "clouds@2" the second element of an array.
 	public static readonly Dictionary<string, string> parents = new Dictionary<string, string> {
-		{ "BossTwo", "mainEye>segments1 sideEyes>segments spawnSideProjectile>segments spawnMainProjectile>segments1" },
+		{ "BossTwo", "mainEye>segments@1 sideEyes>segments spawnSideProjectile>segments spawnMainProjectile>segments@1" },
 		{ "BossChallengeTribonez", "segmentsP1>transP1 eyeP1>transP1 spawnSideProjectilesP1>transP1 spawnCircleExpandProjectileP1>transP1 " +
 			"segmentsP2>transP2 eyeP2>transP2 spawnCircleRotateProjectileP2>transP2 segmentsP3>transP3 eyeP3>transP3 spawnMainProjectileP3>transP3" },
 		{ "BossSvalors", "spawnMainProjectile1>svalor1 spawnMainProjectile2>svalor2 spawnConnectProjectile>svalor1" },
@@ -50,7 +50,7 @@ public static class BossPrefabs {
 		{ "BossZignal", "spawnLaserProjectile>left+right satDish>left+right" },
 		{ "BossLunalux", "spawnMoonProjectile>moon spawnSunProjectile>sun sunSpikesBig>sun sunSpikesSmall>sun" },
 		{ "BossHyperin", "spawnMainProjectile>hyperin eye>hyperin" },
-		{ "BossTheStorm", "spawnRaindrops1>clouds1 spawnRaindrops2>clouds2 spawnRaindrops3>clouds3 spawnRaindrops4>clouds4 spawnSnow2>clouds2 spawnSnow3>clouds3 spawnLightning4>clouds4" },
+		{ "BossTheStorm", "spawnRaindrops1>clouds@1 spawnRaindrops2>clouds@2 spawnRaindrops3>clouds@3 spawnRaindrops4>clouds@4 spawnSnow2>clouds@2 spawnSnow3>clouds@3 spawnLightning4>clouds@4" },
 		{ "BossArana", "spawnHoming>spider eyes>spider leftLegs>spider rightLegs>spider" },
 		{ "BossJhonny", "spawnBananasP1>jhonny spawnBananasP2>jhonny spawnBananasP3>jhonny spawnCurvedProjectile>jhonny" },
 		{ "BossKhaa", "spawnFadeInProjectile>head spawnMainProjectile>head" },
@@ -82,14 +82,13 @@ public static class BossPrefabs {
 		}
 	}
 
-	// The objects of a field of b: "name" all of them, "nameN" the Nth element.
+	// The objects of a field of b: "name" all of them, "name@N" the Nth element.
 	static List<Transform> parts(Boss b, string name) {
 		var r = new List<Transform>();
-		System.Reflection.FieldInfo f = b.GetType().GetField(name) ?? b.GetType().GetField(name.TrimEnd("0123456789".ToCharArray()));
-		object v = f.GetValue(b);
+		string[] n = name.Split('@');
+		object v = b.GetType().GetField(n[0]).GetValue(b);
 		foreach (object o in v is Array a ? a : new[] { v }) r.Add(((Component)o).transform);
-		if (f.Name != name) r = new List<Transform> { r[int.Parse(name.Substring(f.Name.Length)) - 1] };
-		return r;
+		return n.Length > 1 ? r.GetRange(int.Parse(n[1]) - 1, 1) : r;
 	}
 
 	// The boss's own structure, once its fields are filled.

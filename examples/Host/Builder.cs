@@ -41,6 +41,7 @@ public static class Builder {
 	};
 	static readonly Vector3 point = new Vector3(240, 700, 0);
 	static readonly Vector2 fraction = new Vector2(0.5f, 0.3f);
+	const float spacing = 40;
 
 	// Placeholders of these kinds are instantiated by the code, so they are prefab assets.
 	static readonly Type[] prefabKinds = { typeof(Projectile), typeof(Coin), typeof(Explosion), typeof(Instruction), typeof(Dooda),
@@ -170,7 +171,13 @@ public static class Builder {
 			else if (t.IsArray && (typeof(Component).IsAssignableFrom(e) || e == typeof(GameObject)) && unset(v)) {
 				Array a = (Array)v;
 				if (a == null || a.Length == 0 || sized) a = Array.CreateInstance(e, sized ? n : arrayLength);
-				for (int i = 0; i < a.Length; i++) a.SetValue(placeholder(e, BossPrefabs.kind(key + (i + 1)) ?? BossPrefabs.kind(key), f.Name + (i + 1), owner, key), i);
+				for (int i = 0; i < a.Length; i++) {
+					object o = placeholder(e, BossPrefabs.kind(key + (i + 1)) ?? BossPrefabs.kind(key), f.Name + (i + 1), owner, key);
+					// A boss's parts of one kind side by side, not on one spot.
+					Transform part = o is Component pc ? pc.transform : (o as GameObject)?.transform;
+					if (fighter && part != null && part.parent == owner) part.localPosition = new Vector3((i - (a.Length - 1) / 2f) * spacing, 0, 0);
+					a.SetValue(o, i);
+				}
 				f.SetValue(c, a);
 			}
 			else if (e != null && !t.IsArray && (v == null || sized && ((IList)v).Count == 0)) {
