@@ -32,9 +32,8 @@ public class BossTests {
 		Assert.IsType(GameScene.bossClasses[boss], BossManager.i.currentBoss);
 		// More rockets, faster, and more lives; the damage stays at one a rocket, so a volley never takes
 		// a whole phase's share of the health and every phase shows for a frame at least.
-		foreach (string upgrade in (System.Environment.GetEnvironmentVariable("UPG") ?? "ROCKETS ATKSPEED LIFE").Split(" "))
-			for (int i = 0; i < (upgrade.Contains(":") ? int.Parse(upgrade.Split(':')[1]) : 5); i++) h.run("tap GUIManager/upgradeScreen/" + upgrade.Split(':')[0]);
-		//Assert.Equal("0$", Play.shown(h, "GUIManager/upgradeScreen/moneyTextUpgrade"));
+		foreach (string upgrade in new[] { "ROCKETS", "ATKSPEED", "LIFE" })
+			for (int i = 0; i < 5; i++) h.run("tap GUIManager/upgradeScreen/" + upgrade);
 
 		Play.fight(h, 60);
 		h.wait(2);

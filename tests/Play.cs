@@ -8,7 +8,6 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public static class Play {
-	public static Action<Host> DEBUGHOOK;
 	// A host on a new save folder; prefs are saved first, as an earlier start would have left them.
 	public static Host start(Dictionary<string, object> prefs = null) {
 		string dir = Path.Combine(Path.GetTempPath(), "hosttest-" + Guid.NewGuid().ToString("N"));
@@ -29,7 +28,6 @@ public static class Play {
 			}
 		Host h = new Host(dir);
 		h.echo = null;
-		if (DEBUGHOOK != null) DEBUGHOOK(h);
 		return h;
 	}
 
