@@ -75,10 +75,6 @@ namespace Prime31 {
 			GPGManager.later(() => { signedIn = false; GPGManager.userSignedOut(); });
 		}
 
-		public static GPGPlayerInfo getLocalPlayerInfo() {
-			return signedIn ? new GPGPlayerInfo { playerId = playerId, name = playerName } : null;
-		}
-
 		public static void submitScore(string leaderboardId, long score) {
 			string error = failure();
 			GPGManager.later(() => {

@@ -61,7 +61,6 @@ namespace UnityEngine {
 			return Engine.startRoutine(this, null, m, m.GetParameters().Length == 0 ? null : new[] { value ?? Kind.zero(m.GetParameters()[0].ParameterType) });
 		}
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in Engine.routines) if (ReferenceEquals(c.owner, this) && c.name == methodName) c.done = true; }
-		public void StopAllCoroutines() { foreach (Coroutine c in Engine.routines) if (ReferenceEquals(c.owner, this)) c.done = true; }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) {

@@ -18,11 +18,7 @@ namespace UnityEngine {
 
 	// A 480x800 pixel view, one world unit a pixel, whose bottom-left corner is the camera's position.
 	public partial class Camera : Behaviour {
-		public float orthographicSize = 400;
-		public int pixelWidth { get { return 480; } }
-		public int pixelHeight { get { return 800; } }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p + transform.position; }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return p - transform.position; }
 		public static Camera main {
 			get {
 				foreach (Component c in Engine.comps) if (c is Camera cam && !cam.destroyed && cam.enabled && cam.gameObject.activeInHierarchy) return cam;
@@ -50,7 +46,6 @@ namespace UnityEngine {
 	public static partial class Debug {
 		static string text(object m) { return m == null ? "Null" : m.ToString(); }
 		public static void Log(object message) { Engine.say(text(message)); }
-		public static void LogWarning(object message) { Engine.say("Warning: " + text(message)); }
 		public static void LogError(object message) { Engine.say("Error: " + text(message)); }
 		public static void DrawLine(Vector3 start, Vector3 end) {}
 	}
@@ -148,7 +143,6 @@ namespace UnityEngine {
 		public static float GetFloat(string key, float defaultValue) { return prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (prefs.Remove(key)) Save(); }
 		public static void DeleteAll() { prefs.Clear(); Save(); }
 	}
