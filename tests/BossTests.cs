@@ -19,12 +19,10 @@ public class BossTests {
 			{ "PROGRESS" + chapter, 9 }, { "CHAP_UNLOCKED" + (int)chapter, 1 }, { "MONEY" + chapter, 6000f }, { "SHOWINSTRUCTIONS", 0 },
 		});
 		if (chapter == CHAPTER.JUN) {
-			// The paid chapter is bought in its level popup (once per run of the tests: the store keeps it), then back to the start screen.
+			// The paid chapter is bought in its level popup, then back to the start screen.
 			Play.run(h, "wait 1", "tap Menu2/start/Main", "wait 3", "tap " + (int)boss, "wait 1");
-			if (Play.active(buy)) {
-				Store.paid = true;
-				try { Play.run(h, "tap " + buy, "wait 1"); } finally { Store.paid = false; }
-			}
+			Store.paid = true;
+			try { Play.run(h, "tap " + buy, "wait 1"); } finally { Store.paid = false; }
 			Assert.True(Play.active("Menu2/transLevelPopup/play/LoadLevel"), "the paid chapter is bought");
 			Play.run(h, "key Escape", "wait 1.5", "key Escape", "wait 1.5");
 		}

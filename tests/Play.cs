@@ -17,6 +17,7 @@ public static class Play {
 		typeof(Prime31.PlayGameServices).GetField("signedIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Prime31.PlayGameServices.scores.Clear();
 		Prime31.PlayGameServices.achievements.Clear();
+		Store.owned.Clear();
 		Store.paid = false;
 		Store.isReady = true;
 		UnityEngine.Random.seed = 0;

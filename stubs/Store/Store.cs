@@ -11,7 +11,7 @@ public static class Store {
 	public static bool paid;
 	public static bool isReady = true;
 	public static string defaultPrice = "$0.99";
-	static readonly HashSet<string> owned = new HashSet<string>();
+	public static readonly HashSet<string> owned = new HashSet<string>();
 
 	public static string price(string productId) { return defaultPrice; }
 
