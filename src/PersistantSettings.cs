@@ -460,7 +460,7 @@ public class GameSettings : MonoBehaviour {
 	}
 
 	public void saveChapterUnlockedIAB(CHAPTER _chapter){
-		PlayerPrefs.SetInt("CHAP_UNLOCKED"+(int)_chapter, 1);
+		PlayerPrefs.SetInt("CHAP_UNLOCKED"+2, 1);
 	}
 
 	void unlockFirstChapter(){

@@ -6,7 +6,7 @@ using Xunit;
 
 public class BossTests {
 	public static IEnumerable<object[]> bosses() {
-		return GameScene.bossClasses.Keys.OrderBy(b => (int)b).Select(b => new object[] { b });
+		return GameScene.bossClasses.Keys.Where(b => GameScene.bossClasses[b] != typeof(BossPlaceholder)).OrderBy(b => (int)b).Select(b => new object[] { b });
 	}
 
 	const string buy = "Menu2/transLevelPopup/iab_unlock_chapter/IAP_BUYCHAPTER";

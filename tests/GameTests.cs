@@ -142,9 +142,10 @@ public class GameTests {
 
 	[Fact]
 	public void G6_winning_saves_the_run_and_submits_it_to_play_games() {
-		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 4500f));
+		// The chapter's last level, whose boss is the host's placeholder.
+		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 4500f, "PROGRESSBLU", 8));
 		Play.run(h, "wait 1", "tap Menu2/start/GPG_ACHIEVEMENTS", "tap Menu2/transGPGPopup/transGPGSignin/GPG_SIGNIN", "wait 0.5");
-		Play.toLevel(h, BOSS.BLU_MOORISH);
+		Play.toLevel(h, BOSS.BLU_CRABBLES);
 		foreach (string upgrade in new[] { "ROCKETS", "ATKSPEED", "LIFE" })
 			for (int i = 0; i < 5; i++) h.run("tap GUIManager/upgradeScreen/" + upgrade);
 		// The first submission fails: the failure mark, then a retry succeeds.
@@ -160,22 +161,25 @@ public class GameTests {
 		Assert.Empty(GPG.i.savedScores);
 		Assert.Empty(GPG.i.savedAchievements);
 		int score = Player.i.score;
-		Assert.Equal(score, Prime31.PlayGameServices.scores["LEADERBOARD_ID_BLU_MOORISH"]);
-		Assert.Equal(1, Prime31.PlayGameServices.scores["LEADERBOARD_ID_OVERALL"]);
-		Assert.Contains("ACHIEVEMENT_ID_DEFEAT_BLU_MOORISH", Prime31.PlayGameServices.achievements);
+		Assert.Equal(score, Prime31.PlayGameServices.scores["LEADERBOARD_ID_BLU_CRABBLES"]);
+		Assert.Equal(10, Prime31.PlayGameServices.scores["LEADERBOARD_ID_OVERALL"]);
+		Assert.Contains("ACHIEVEMENT_ID_DEFEAT_BLU_CRABBLES", Prime31.PlayGameServices.achievements);
 		// What the run saved.
 		int stars = GameSettings.i.getStarsAmount();
 		Assert.Equal(stars, GUIManager.i.starsSprites.Length - System.Array.FindAll(GUIManager.i.starsSprites, s => !s.gameObject.activeSelf).Length);
-		Assert.Equal(score, PlayerPrefs.GetFloat("HIGHSCOREBLU_MOORISH", 0));
+		Assert.Equal(score, PlayerPrefs.GetFloat("HIGHSCOREBLU_CRABBLES", 0));
 		Assert.Equal(score.ToString(), Play.shown(h, "GUIManager/finishedScreen/highscore"));
 		Assert.Equal(Player.i.moneyCollected, PlayerPrefs.GetFloat("MONEYBLU", 0));
-		Assert.Equal(0, PlayerPrefs.GetInt("PROGRESSBLU", -1));
+		Assert.Equal(9, PlayerPrefs.GetInt("PROGRESSBLU", -1));
 		Play.run(h, "tap GUIManager/finishedScreen/STATS", "wait 0.5");
 		Assert.Equal("levels completed: 1", Play.shown(h, "GUIManager/statsScreen/statsLevelsCompleted"));
 		Play.run(h, "tap GUIManager/statsScreen/STATS_BACK", "wait 0.5", "tap GUIManager/finishedScreen/MENU", "wait 0.5");
-		// Back on the map: the next level is open and the arrow follows its path.
+		// Back on the map: the level is starred, the chapter's challenge and the next chapter are open, and
+		// the arrow follows the path to it.
 		Assert.Equal(MENUSTATE2.MAIN, Menu2.i.currentState);
-		Assert.True(Menu2.i.levelGameObjects2[1]._unlocked);
+		Assert.True(Menu2.i.levelGameObjects2[9].stars[0].enabled);
+		Assert.True(Menu2.i.levelGameObjects2[301]._unlocked);
+		Assert.True(Menu2.i.levelGameObjects2[10]._unlocked);
 		Assert.True(Play.active("Menu2/arrow"));
 		Assert.Empty(Engine.errors);
 	}

@@ -51,6 +51,9 @@ public class MenuTests {
 		Assert.True(Camera.main.transform.position.y >= y + 400);
 		for (int i = 0; i < 40; i++) Play.run(h, "down 240 700", "move 240 100", "up");
 		Assert.Equal(Menu2.i.maxY, Camera.main.transform.position.y, 1);
+		// Every BOSS value has its level button, and each lies within the map's scroll range.
+		Assert.Equal(System.Enum.GetValues(typeof(BOSS)).Length, Menu2.i.levelGameObjects2.Count);
+		foreach (LevelGameObject l in Menu2.i.levelGameObjects2.Values) Assert.InRange(l.transform.position.y, Menu2.i.minY, Menu2.i.maxY + 800);
 		h.wait(1);
 		Assert.Equal(new Color(.76f, .0f, 1.0f), BG.i.getBG().color);
 		Assert.Empty(Engine.errors);

@@ -6,7 +6,8 @@ using System.Reflection;
 using UnityEngine;
 
 public static class GameScene {
-	// BOSS -> boss class: the special names first, then every other class by its name part.
+	// BOSS -> boss class: the special names first, then every other class by its name part, and the host's
+	// placeholder for the values whose class is not in the source.
 	public static readonly Dictionary<BOSS, Type> bossClasses = table();
 
 	static Dictionary<BOSS, Type> table() {
@@ -20,6 +21,7 @@ public static class GameScene {
 			foreach (BOSS b in Enum.GetValues(typeof(BOSS)))
 				if (MenuScene.nameOf(b).Replace(" ", "") == c.Name.Substring(4).ToLowerInvariant()) t[b] = c;
 		}
+		foreach (BOSS b in Enum.GetValues(typeof(BOSS))) if (!t.ContainsKey(b)) t[b] = typeof(BossPlaceholder);
 		return t;
 	}
 

@@ -93,14 +93,14 @@ public static class MenuScene {
 		Builder.add<SoundManager>("SoundManager", null);
 	}
 
-	// One button per BOSS value whose boss class is in the source, up the map in value order.
+	// One button per BOSS value, up the map in value order; a challenge beside its chapter's last level.
 	static void levels() {
 		List<BOSS> bosses = new List<BOSS>(GameScene.bossClasses.Keys);
 		bosses.Sort();
 		HashSet<CHAPTER> chapters = new HashSet<CHAPTER>();
-		for (int k = 0; k < bosses.Count; k++) {
-			BOSS b = bosses[k];
-			Vector3 pos = new Vector3(k % 2 == 0 ? 140 : 340, 200 + k * 140, 0);
+		foreach (BOSS b in bosses) {
+			int k = (int)b < 300 ? (int)b : ((int)b - 300) / 10 * 10 + 9;
+			Vector3 pos = new Vector3((int)b < 300 ? (k % 2 == 0 ? 140 : 340) : (int)b % 10 == 1 ? 440 : 140, 200 + k * 140, 0);
 			GameObject go = Builder.obj(((int)b).ToString(), null, typeof(tk2dSprite), typeof(tk2dButton));
 			go.transform.position = pos;
 			Builder.text("index", go.transform, ((int)b + 1).ToString());
