@@ -75,10 +75,16 @@ public class Game : MonoBehaviour {
 		return 100 * (_index + 1);
 	}
 
+	// ROCKETS goes as far as it adds a rocket: one on each of the ship's spawn points.
+	int getMaxUpgrade(UPGRADE _upgrade) {
+		return _upgrade == UPGRADE.ROCKETS ? Player.i.spawn_4.Length - 1 : maxUpgrade;
+	}
+
 	void setUpgradeText(tk2dButton _button) {
 		int index = GameSettings.i.getUpgradeIndex(upgradeButtons[_button]);
-		string name = upgradeButtons[_button].ToString().ToLowerInvariant() + " " + index + "/" + maxUpgrade;
-		setText(_button, index < maxUpgrade ? name + "  " + getUpgradePrice(index) + "$" : name);
+		int max = getMaxUpgrade(upgradeButtons[_button]);
+		string name = upgradeButtons[_button].ToString().ToLowerInvariant() + " " + index + "/" + max;
+		setText(_button, index < max ? name + "  " + getUpgradePrice(index) + "$" : name);
 	}
 
 	void setMoneyAndPowerup() {
@@ -108,7 +114,7 @@ public class Game : MonoBehaviour {
 		UPGRADE _upgrade = upgradeButtons[_source];
 		int index = GameSettings.i.getUpgradeIndex(_upgrade);
 		float price = getUpgradePrice(index);
-		if(index >= maxUpgrade || GameSettings.i.getMoney() < price) return;
+		if(index >= getMaxUpgrade(_upgrade) || GameSettings.i.getMoney() < price) return;
 		GameSettings.i.saveMoney(-price);
 		moneySpent += price;
 		GameSettings.i.saveUpgradeIndex(_upgrade, index + 1);
@@ -203,11 +209,11 @@ public class Game : MonoBehaviour {
 		}
 
 		GameSettings.i.saveMoney(p.moneyCollected);
-		GameSettings.i.setStarsAmount(p.score);
-		GameSettings.i.saveHighscore(p.score);
 		GameSettings.i.saveStats(new Stats(!won, p.moneyCollected, p.gameTime, accuracy, p.pixelsMoved, upgradesUsed));
 		GameSettings.i.resetPowerup();
 		if(won) {
+			GameSettings.i.setStarsAmount(p.score);
+			GameSettings.i.saveHighscore(p.score);
 			GameSettings.i.saveChapterProgress();
 			Achievements.i.unlock(accuracy, p.gameTime, moneySpent, p.lives, GameSettings.i.getCurrentStats(), level, GameSettings.i.getUpgradeIndex(UPGRADE.LIFE));
 			GPG.i.submitScore(level.type, p.score, (int)level.type);

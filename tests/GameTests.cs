@@ -46,6 +46,11 @@ public class GameTests {
 		Play.run(h, "tap GUIManager/powerupScreen/POWERUPS_BACK", "wait 0.5");
 		Assert.True(Play.active("GUIManager/upgradeScreen/PLAY"));
 		Assert.Equal(100f, PlayerPrefs.GetFloat("MONEYBLU", 0));
+		// ROCKETS stops once each of the ship's spawn points has its rocket.
+		GameSettings.i.saveMoney(900);
+		for (int i = 0; i < 5; i++) h.run("tap GUIManager/upgradeScreen/ROCKETS");
+		Assert.Equal("rockets 3/3", Play.shown(h, "GUIManager/upgradeScreen/ROCKETS/text"));
+		Assert.Equal(400f, PlayerPrefs.GetFloat("MONEYBLU", 0));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -134,6 +139,7 @@ public class GameTests {
 		Assert.False(Play.active("GUIManager/finishedScreen/winButtons"));
 		Assert.Equal(1, GameSettings.i.getCurrentStats().totalDeaths);
 		Assert.Equal(0, GameSettings.i.getCurrentStats().totalLevelsCompleted);
+		Assert.Equal(0, PlayerPrefs.GetFloat("HIGHSCOREBLU_MOORISH", 0));
 		Assert.Equal(-1, PlayerPrefs.GetInt("PROGRESSBLU", -1));
 		Play.run(h, "tap GUIManager/finishedScreen/RETRY", "wait 0.5");
 		Assert.Equal(STATE.UPGRADE, Game.i.state);
@@ -143,13 +149,13 @@ public class GameTests {
 	[Fact]
 	public void G6_winning_saves_the_run_and_submits_it_to_play_games() {
 		// The chapter's last level, whose boss is the host's placeholder.
-		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 4500f, "PROGRESSBLU", 8));
+		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 3600f, "PROGRESSBLU", 8));
 		Play.run(h, "wait 1", "tap Menu2/start/GPG_ACHIEVEMENTS", "tap Menu2/transGPGPopup/transGPGSignin/GPG_SIGNIN", "wait 0.5");
 		Play.toLevel(h, BOSS.BLU_CRABBLES);
 		foreach (string upgrade in new[] { "ROCKETS", "ATKSPEED", "LIFE" })
 			for (int i = 0; i < 5; i++) h.run("tap GUIManager/upgradeScreen/" + upgrade);
 		// The first submission fails: the failure mark, then a retry succeeds.
-		Prime31.PlayGameServices.failNext = true;
+		h.run("fail");
 		Play.fight(h, 60);
 		Assert.Equal(STATE.FINISHEDWON, Game.i.state);
 		Assert.True(Play.active("GUIManager/gpgScreen/gpgLoading"));

@@ -91,7 +91,7 @@ public static class GameScene {
 			{ "pauseScreen", new[] { "pauseBG", "pauseStats" } },
 			{ "upgradeScreen", new[] { "moneyTextUpgrade", "PLAY", "POWERUPS" } },
 			{ "livesScreen", new string[0] },
-			{ "finishedScreen", new[] { "yourScoreText", "stars2Text", "stars3Text", "goldCollected", "goldCurrent", "highscore", "starsSprites", "winButtons", "lostButtons", "MENU", "RETRY", "STATS" } },
+			{ "finishedScreen", new[] { "yourScoreText", "stars2Text", "stars3Text", "goldCollected", "goldCurrent", "highscore", "winButtons", "starsSprites", "lostButtons", "MENU", "RETRY", "STATS" } },
 			{ "instructionScreen", new[] { "CONTINUE" } },
 			{ "bossNameScreen", new[] { "bossNameText" } },
 			{ "gpgScreen", new[] { "gpgLoading", "gpgSucces", "gpgFail", "GPG_RETRY" } },
@@ -111,7 +111,8 @@ public static class GameScene {
 				if (field.FieldType.IsArray) {
 					Type e = field.FieldType.GetElementType();
 					Array a = Array.CreateInstance(e, f == "starsSprites" ? 3 : 2);
-					for (int i = 0; i < a.Length; i++) a.SetValue(Builder.place(e, f + (i + 1), screen), i);
+					// The stars only the won screen sets: under winButtons, which the lost screen hides.
+					for (int i = 0; i < a.Length; i++) a.SetValue(Builder.place(e, f + (i + 1), f == "starsSprites" ? gui.winButtons : screen), i);
 					field.SetValue(gui, a);
 				} else field.SetValue(gui, Builder.place(field.FieldType, f, screen));
 			}

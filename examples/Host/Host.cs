@@ -50,6 +50,7 @@ public class Host {
 			if (input == null || input.GetComponent<tk2dUITextInput>() == null) say("no text input at " + w[1]);
 			else input.GetComponent<tk2dUITextInput>().Text = w.Length > 2 ? w[2] : "";
 			break;
+		case "fail": Prime31.PlayGameServices.failNext = true; break;
 		case "show": foreach (GameObject g in Engine.roots()) show(g.transform, g.name); break;
 		case "quit": return false;
 		default: say("unknown command: " + w[0]); break;
