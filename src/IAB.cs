@@ -5,6 +5,7 @@ public class IAB : MonoBehaviour {
 	public static IAB i;
 
 	public string productChapter3 = "chapter_jun";
+	CHAPTER purchasingChapter;
 
 	void Awake() {
 		i = this;
@@ -29,20 +30,25 @@ public class IAB : MonoBehaviour {
 	}
 
 	public void purchaseProduct(CHAPTER _chapter) {
-		Store.purchase(productChapter3, (bool _bought, string _msg) => {
-			if(_bought) {
-				GameSettings.i.saveChapterUnlockedIAB(_chapter);
-				Menu2.i.setSuccesfullyPurchased();
-				Menu2.i.IAB_chapterPurchased();
-			} else {
-				Menu2.i.setIABStatusMsg(_msg);
-			}
-		});
+		purchasingChapter = _chapter;
+		Store.purchase(productChapter3, onPurchased);
+	}
+
+	void onPurchased(bool _bought, string _msg) {
+		if(_bought) {
+			GameSettings.i.saveChapterUnlockedIAB(purchasingChapter);
+			Menu2.i.setSuccesfullyPurchased();
+			Menu2.i.IAB_chapterPurchased();
+		} else {
+			Menu2.i.setIABStatusMsg(_msg);
+		}
 	}
 
 	public void consumeProductChapter3Test() {
-		Store.consume(productChapter3, (bool _consumed, string _msg) => {
-			Debug.Log("consume " + productChapter3 + ": " + (_consumed ? "done" : _msg));
-		});
+		Store.consume(productChapter3, onConsumed);
+	}
+
+	void onConsumed(bool _consumed, string _msg) {
+		Debug.Log("consume " + productChapter3 + ": " + (_consumed ? "done" : _msg));
 	}
 }

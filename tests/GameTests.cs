@@ -9,7 +9,7 @@ public class GameTests {
 		Host h = Play.start(Play.prefs("CHAP_UNLOCKED2", 1, "PROGRESSAIR", 0));
 		Play.toLevel(h, BOSS.AIR_BEEZEE + 1);
 		Assert.Equal(PLAYER.AIR, GameSettings.i.getCurrentLevel().player);
-		Assert.NotNull(Player.i);
+		Assert.Equal("player_air(Clone)", Player.i.name);
 		Assert.IsType<BossPreyline>(BossManager.i.currentBoss);
 		Assert.Equal(new Color(.92f, 1.0f, .0f), BG.i.getBG().color);
 		Play.run(h, "tap GUIManager/upgradeScreen/PLAY", "tap GUIManager/instructionScreen/CONTINUE", "wait 0.5");

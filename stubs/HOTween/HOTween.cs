@@ -83,8 +83,7 @@ namespace Holoville.HOTween {
 		}
 
 		public float timeScale;
-		public bool isPaused { get; private set; }
-		public bool isComplete { get; private set; }
+		bool isPaused, isComplete;
 		public bool destroyed { get; private set; }
 		internal readonly object target;
 		TweenParms parms;

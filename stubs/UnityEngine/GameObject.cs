@@ -8,7 +8,6 @@ namespace UnityEngine {
 		internal readonly List<Component> components = new List<Component>();
 		internal bool self = true, prefab, keep; // activeSelf, asset made by Engine.makePrefab, DontDestroyOnLoad root
 		public int layer;
-		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
 		public GameObject() : this("New Game Object") {}
@@ -42,7 +41,7 @@ namespace UnityEngine {
 
 		public Component AddComponent(Type type) {
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 }) if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			Component c = attach((Component)Activator.CreateInstance(type, true));
 			if (c is MonoBehaviour mb && !prefab && activeInHierarchy) Engine.wake(mb);
 			return c;
@@ -51,13 +50,7 @@ namespace UnityEngine {
 
 		public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T GetComponent<T>() { foreach (Component c in components) if (c is T t) return t; return default(T); }
-		public Component GetComponent(string type) {
-			foreach (Component c in components) for (Type t = c.GetType(); t != null; t = t.BaseType) if (t.Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { var r = new List<T>(); foreach (Component c in components) if (c is T t) r.Add(t); return r.ToArray(); }
-		public Component GetComponentInChildren(Type type) { var r = new List<Component>(); collect(type, false, r); return r.Count > 0 ? r[0] : null; }
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) {
 			var r = new List<Component>(); collect(typeof(T), includeInactive, r);
@@ -73,20 +66,17 @@ namespace UnityEngine {
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) {
+		public void SendMessage(string methodName) {
 			bool got = false;
 			if (activeInHierarchy)
 				foreach (Component c in components.ToArray()) {
 					if (!(c is MonoBehaviour mb) || c.destroyed) continue;
-					MethodInfo m = mb.kind.pick(methodName, value);
+					MethodInfo m = mb.kind.pick(methodName, null);
 					if (m == null) continue;
 					got = true;
-					mb.call(m, m.GetParameters().Length == 0 ? null : new[] { value ?? Kind.zero(m.GetParameters()[0].ParameterType) });
+					mb.call(m, m.GetParameters().Length == 0 ? null : new[] { Kind.zero(m.GetParameters()[0].ParameterType) });
 				}
-			if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			if (!got) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		// Active live objects only; "a/b" names an object "b" whose parent is "a"; a leading '/' anchors at a root.

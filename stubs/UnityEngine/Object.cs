@@ -63,7 +63,7 @@ namespace UnityEngine {
 		}
 
 		static GameObject copyTree(GameObject o, Transform parent, Dictionary<Object, Object> map) {
-			var g = new GameObject(o.name) { layer = o.layer, tag = o.tag, self = o.self };
+			var g = new GameObject(o.name) { layer = o.layer, self = o.self };
 			Transform t = g.transform, ot = o.transform;
 			map[o] = g; map[ot] = t;
 			t.localPosition = ot.localPosition; t.localRotation = ot.localRotation; t.localScale = ot.localScale;

@@ -9,12 +9,10 @@ public class tk2dTextMesh : MonoBehaviour {
 	public Color color = Color.white;
 	public Color color2 = Color.white;
 	public Vector3 scale = Vector3.one;
-	// Set by a text change, cleared by Commit (which would rebuild the mesh).
-	public bool dirty;
+	public string text { get { return _text; } set { _text = value ?? ""; } }
 
-	public string text { get { return _text; } set { _text = value ?? ""; dirty = true; } }
-
-	public void Commit() { dirty = false; }
+	// Would rebuild the mesh; nothing renders here.
+	public void Commit() {}
 }
 
 public class tk2dButton : MonoBehaviour {
