@@ -96,8 +96,9 @@ public class GameTests {
 
 	[Fact]
 	public void G4_the_fight() {
-		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 1000f));
-		Play.toLevel(h, BOSS.BLU_MOORISH);
+		// A boss that turns to face where it shoots.
+		Host h = Play.start(Play.prefs("SHOWINSTRUCTIONS", 0, "MONEYBLU", 1000f, "PROGRESSBLU", 2));
+		Play.toLevel(h, BOSS.BLU_SQUIZZO);
 		Play.run(h, "tap GUIManager/upgradeScreen/LIFE", "tap GUIManager/upgradeScreen/LIFE", "tap GUIManager/upgradeScreen/POWERUPS", "wait 0.5",
 			"tap GUIManager/powerupScreen/SIDEROCKETS", "tap GUIManager/powerupInfoScreen/BUY_POWERUP", "tap GUIManager/powerupScreen/POWERUPS_BACK", "wait 0.5",
 			"tap GUIManager/upgradeScreen/PLAY", "wait 3.5");

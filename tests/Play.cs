@@ -121,7 +121,7 @@ public static class Play {
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Projectile)))
 			if (((Component)o).gameObject.layer != 10 && ((Component)o).GetComponent<Collider>() != null) shots.Add(((Component)o).transform.position);
 		float best = target, least = float.MaxValue;
-		for (float dx = 0; dx <= 40; dx = dx > 0 ? -dx : 10 - dx) {
+		for (float dx = 0; dx <= 160; dx = dx > 0 ? -dx : 10 - dx) {
 			float x = Mathf.Clamp(target + dx, 0, 480), threat = 0;
 			foreach (Vector3 p in shots) if (Mathf.Abs(p.x - x) < 48 && p.y > ship.y - 48 && p.y < ship.y + 160) threat++;
 			if (threat < least) { least = threat; best = x; }

@@ -3,6 +3,7 @@
 // relies on, children the code finds by name, and the parts of the body the player's rockets hit.
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class BossPrefabs {
@@ -20,7 +21,7 @@ public static class BossPrefabs {
 
 	// "Class.field" -> the number of elements the code relies on (others get Builder.arrayLength).
 	public static readonly Dictionary<string, int> lengths = new Dictionary<string, int> {
-		{ "BossFeniks.wings", 2 }, { "BossKifuu.leftLegs", 3 }, { "BossArana.homingProjectile", 6 }, { "BossKhaa.spawnSideProjectiles", 1 },
+		{ "BossFeniks.wings", 2 }, { "BossKifuu.leftLegs", 3 }, { "BossArana.homingProjectile", 6 }, { "BossKhaa.spawnSideProjectiles", 1 }, { "BossFeniks.satProjectiles", 3 },
 		{ "BossTwo.follows", 0 }, { "BossChallengeTribonez.followsP1", 0 }, { "BossChallengeTribonez.followsP2", 0 }, { "BossChallengeTribonez.followsP3", 0 },
 	};
 
@@ -55,6 +56,7 @@ public static class BossPrefabs {
 		{ "BossJhonny", "spawnBananasP1>jhonny spawnBananasP2>jhonny spawnBananasP3>jhonny spawnCurvedProjectile>jhonny" },
 		{ "BossKhaa", "spawnFadeInProjectile>head spawnMainProjectile>head" },
 		{ "BossKifuu", "spawnScaleRotate>bigKifuu leftLegs>bigKifuu rightLegs>bigKifuu eyes>bigKifuu" },
+		{ "BossLoopaer", "spawnMainProjectile>mainBody spawnRotateProjectile>mainBody" },
 		{ "BossRibbetz", "leftLegs>ribbetz rightLegs>ribbetz eyes>ribbetz" },
 	};
 
@@ -63,13 +65,35 @@ public static class BossPrefabs {
 		{ "BossTwo", "segments:follows" }, { "BossChallengeTribonez", "segmentsP1:followsP1 segmentsP2:followsP2 segmentsP3:followsP3" },
 	};
 
+	// Class -> the parts the code turns with LookAt ("" the root, "a+b" several). LookAt turns a part's z toward its
+	// target and a shot flies along its spawn point's y, so the spawn points and the projectiles held on such a part
+	// sit on a pivot under it whose y points against its z (negative distances go where it looks) and whose z lies
+	// along its x, the screen's normal, so that a spawn point's or a projectile's own turn stays in the screen's plane.
+	public static readonly Dictionary<string, string> lookers = new Dictionary<string, string> {
+		{ "BossFive", "" }, { "BossPreyline", "" }, { "BossDragonfire", "" }, { "BossLoopaer", "mainBody" }, { "BossDracaris", "" },
+		{ "BossPreybox", "" }, { "BossMimas", "" }, { "BossFeniks", "" }, { "BossGordon", "" }, { "BossHeliozapper", "" },
+		{ "BossInsecto", "" }, { "BossKifuu", "bigKifuu" }, { "BossLunalux", "moon" }, { "BossPacu", "" }, { "BossRaphael", "" },
+		{ "BossSparc", "" }, { "BossSvalors", "svalor1+svalor2" }, { "BossTerrordax", "" }, { "BossZignal", "left+right" }, { "ProjectileSparc", "" },
+	};
+
 	public const float bodyRadius = 32;
 
 	static Type type(string name) {
 		return typeof(Boss).Assembly.GetType(name) ?? typeof(Transform).Assembly.GetType("UnityEngine." + name);
 	}
 
-	public static Type kind(string key) { Type t; return kinds.TryGetValue(key, out t) ? t : null; }
+	// The class of the placeholder for a field of type field: as kinds gives it, else the Projectile class the field's
+	// name names, less "Projectile" and a P1/P2/P3/Small suffix ("featherProjectile", "circleExpandProjectileP1":
+	// ProjectileFeather, ProjectileCircleExpand), when that class flies from the spawn point a boss hands it
+	// (ProjectileBox takes a target and a turn instead, so BossUfoo's boxProjectile stays a ProjectileForward).
+	public static Type kind(string key, Type field) {
+		Type t;
+		if (kinds.TryGetValue(key, out t)) return t;
+		string name = Regex.Replace(key.Substring(key.IndexOf('.') + 1), "Projectile(P[123]|Small)?$", "");
+		t = name.Length > 0 ? type("Projectile" + char.ToUpperInvariant(name[0]) + name.Substring(1)) : null;
+		return t != null && typeof(Projectile).IsAssignableFrom(field) && field.IsAssignableFrom(t)
+			&& t.GetMethod("activate", new[] { typeof(Transform) }).DeclaringType != typeof(Projectile) ? t : null;
+	}
 
 	// Adds the named children that key calls for under c.
 	public static void addChildren(Component c, string key) {
@@ -83,12 +107,30 @@ public static class BossPrefabs {
 	}
 
 	// The objects of a field of b: "name" all of them, "name@N" the Nth element.
-	static List<Transform> parts(Boss b, string name) {
+	static List<Transform> parts(Component b, string name) {
 		var r = new List<Transform>();
 		string[] n = name.Split('@');
 		object v = b.GetType().GetField(n[0]).GetValue(b);
 		foreach (object o in v is Array a ? a : new[] { v }) r.Add(((Component)o).transform);
 		return n.Length > 1 ? r.GetRange(int.Parse(n[1]) - 1, 1) : r;
+	}
+
+	// The pivots of the parts of c that the code turns with LookAt, once its structure is built.
+	public static void aim(Component c) {
+		string spec;
+		if (!lookers.TryGetValue(c.GetType().Name, out spec)) return;
+		foreach (string part in spec.Split('+')) {
+			Transform on = part == "" ? c.transform : parts(c, part)[0];
+			Transform pivot = Builder.obj("aim", on).transform;
+			pivot.localRotation = Quaternion.LookRotation(Vector3.right, Vector3.back);
+			foreach (Transform t in on)
+				if (t.name.StartsWith("spawn") || t.GetComponent<Projectile>() != null) {
+					float x = t.localPosition.x;
+					t.parent = pivot;
+					t.localPosition = new Vector3(x, 0, 0);
+					t.localRotation = Quaternion.identity;
+				}
+		}
 	}
 
 	// The boss's own structure, once its fields are filled.

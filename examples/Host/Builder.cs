@@ -28,10 +28,9 @@ public static class Builder {
 		{ "maxScale", 2 }, { "startScale", 1 }, { "scaleStart", 1 }, { "scaleX", 1 }, { "angle", 30 }, { "rotateAngle", 30 }, { "randomness", 30 }, { "randomRotation", 30 },
 		{ "middlePointX", 50 }, { "middlePointY", 50 }, { "maxRandomX", 50 }, { "maxRandomY", 50 }, { "distanceExplode", 100 }, { "speedExplode", 200 },
 		{ "homingRotationSpeed", 90 }, { "lerpSpeed", 4 }, { "up_y", 50 }, { "down_y", -50 },
-		{ "ProjectileFeather.speed", 1.5f }, { "ProjectileCollapse.speed", 1.5f }, { "ProjectileCollapseRotate.speed", 1.5f }, { "ProjectilePulse.speed", 1.5f },
+		{ "ProjectileFeather.speed", 1.5f }, { "ProjectileCollapse.speed", 1.5f }, { "ProjectilePulse.speed", 1.5f },
 		{ "ProjectileScale.speed", 1.5f }, { "ProjectileScaleLoop.speed", 1.5f }, { "ProjectileScaleRotate.speed", 1.5f }, { "ProjectileSatScale.speed", 1.5f },
-		{ "ProjectileWeb.speed", 1.5f }, { "ProjectilePlayerForward.distance", 900 }, { "ProjectileSpawner.distance", 900 },
-		{ "ProjectileForwardRotateExpand.distance", 900 }, { "ProjectileSatScale.distance", 900 }, { "ProjectileScaleRotate.distance", 900 },
+		{ "ProjectileWeb.speed", 1.5f }, { "ProjectilePlayerForward.distance", 900 }, { "ProjectileSpawner.distance", 900 }, { "ProjectileScaleRotate.distance", 900 },
 	};
 	// Number lists by field name (x positions, angles, indexes, a min and a max), a point on screen for a
 	// boss's Vector3 and a screen fraction for a projectile's Vector2.
@@ -91,10 +90,12 @@ public static class Builder {
 		if (typeof(Component).IsAssignableFrom(t) && t.Namespace != "UnityEngine" && !t.Name.StartsWith("tk2d") && go.GetComponent<tk2dBaseSprite>() == null) {
 			if (t == typeof(Explosion)) go.AddComponent<tk2dAnimatedSprite>();
 			else if (t == typeof(Instruction) || t == typeof(ColorChangerHeader)) go.AddComponent<tk2dTextMesh>();
+			else if (t == typeof(ProjectileSatScale)) go.AddComponent<tk2dTiledSprite>();
 			else go.AddComponent<tk2dSprite>();
 		}
 		if (t.GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null || typeof(Projectile).IsAssignableFrom(t) || typeof(Coin).IsAssignableFrom(t))
-			go.AddComponent<SphereCollider>().radius = 16;
+			if (go.GetComponent<tk2dTiledSprite>() != null) go.AddComponent<BoxCollider>();
+			else go.AddComponent<SphereCollider>().radius = 16;
 	}
 
 	// A live child holding a component of type t (a Transform or GameObject: the child itself).
@@ -119,6 +120,7 @@ public static class Builder {
 		fill(c);
 		BossPrefabs.addChildren(c, t.Name);
 		if (c is Boss) BossPrefabs.finish((Boss)c);
+		BossPrefabs.aim(c);
 		Engine.makePrefab(go);
 		return c;
 	}
@@ -167,12 +169,12 @@ public static class Builder {
 			int n;
 			bool sized = BossPrefabs.lengths.TryGetValue(key, out n);
 			if (t == typeof(Vector3[]) && (v == null || ((Vector3[])v).Length == 0)) f.SetValue(c, path());
-			else if ((typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) && unset(v)) f.SetValue(c, placeholder(t, BossPrefabs.kind(key), f.Name, owner, key));
+			else if ((typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) && unset(v)) f.SetValue(c, placeholder(t, BossPrefabs.kind(key, t), f.Name, owner, key));
 			else if (t.IsArray && (typeof(Component).IsAssignableFrom(e) || e == typeof(GameObject)) && unset(v)) {
 				Array a = (Array)v;
 				if (a == null || a.Length == 0 || sized) a = Array.CreateInstance(e, sized ? n : arrayLength);
 				for (int i = 0; i < a.Length; i++) {
-					object o = placeholder(e, BossPrefabs.kind(key + (i + 1)) ?? BossPrefabs.kind(key), f.Name + (i + 1), owner, key);
+					object o = placeholder(e, BossPrefabs.kind(key + (i + 1), e) ?? BossPrefabs.kind(key, e), f.Name + (i + 1), owner, key);
 					// A boss's parts of one kind side by side, not on one spot.
 					Transform part = o is Component pc ? pc.transform : (o as GameObject)?.transform;
 					if (fighter && part != null && part.parent == owner) part.localPosition = new Vector3((i - (a.Length - 1) / 2f) * spacing, 0, 0);
@@ -182,7 +184,8 @@ public static class Builder {
 			}
 			else if (e != null && !t.IsArray && (v == null || sized && ((IList)v).Count == 0)) {
 				IList l = (IList)Activator.CreateInstance(t);
-				for (int i = 0; i < n; i++) l.Add(placeholder(e, BossPrefabs.kind(key), f.Name + (i + 1), owner, key));
+				// A list that the code only reads holds the prefab's own parts, live under it.
+				for (int i = 0; i < n; i++) l.Add(place(BossPrefabs.kind(key, e) ?? e, f.Name + (i + 1), owner));
 				f.SetValue(c, l);
 			}
 			else if (fighter && (t == typeof(float[]) || t == typeof(int[])) && (v == null || ((Array)v).Length == 0) && lists.ContainsKey(f.Name))

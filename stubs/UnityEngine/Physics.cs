@@ -94,10 +94,16 @@ namespace UnityEngine {
 		static bool touch(Collider a, Collider b) {
 			if (!a.box.Intersects(b.box)) return false;
 			if (a.rad >= 0 && b.rad >= 0) { float r = a.rad + b.rad; return (a.box.center - b.box.center).sqrMagnitude < r * r; }
-			if (a.rad >= 0) return inside(a.box.center, a.rad, b.box);
-			return b.rad < 0 || inside(b.box.center, b.rad, a.box);
+			if (a.rad >= 0) return inside(a.box.center, a.rad, b);
+			return b.rad < 0 || inside(b.box.center, b.rad, a);
 		}
-		static bool inside(Vector3 c, float r, Bounds box) { Vector3 lo = box.min, hi = box.max; return (Vector3.Max(lo, Vector3.Min(c, hi)) - c).sqrMagnitude < r * r; }
+		// A sphere at c of radius r against a box: a BoxCollider in its own frame, so a turned one covers no more than itself.
+		static bool inside(Vector3 c, float r, Collider box) {
+			Vector3 p = c, lo = box.box.min, hi = box.box.max;
+			if (box is BoxCollider b) { p = b.transform.InverseTransformPoint(c) - b.center; hi = b.size * 0.5f; lo = -hi; }
+			Vector3 q = Vector3.Max(lo, Vector3.Min(p, hi));
+			return ((box is BoxCollider bc ? bc.transform.TransformPoint(bc.center + q) : q) - c).sqrMagnitude < r * r;
+		}
 
 		static void enter(Collider self, Collider other) {
 			send(self.gameObject, other);

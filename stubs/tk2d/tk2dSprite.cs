@@ -37,6 +37,15 @@ public class tk2dTiledSprite : tk2dBaseSprite {
 	public Vector2 dimensions = new Vector2(64, 64);
 
 	protected override Vector2 BaseSize() { return dimensions; }
+
+	// Its box collider, when it has one, covers the tiles, which grow from the bottom centre along y.
+	void Update() {
+		BoxCollider c = GetComponent<BoxCollider>();
+		if (c != null) {
+			c.size = new Vector3(Mathf.Abs(dimensions.x), Mathf.Abs(dimensions.y), c.size.z);
+			c.center = new Vector3(0, dimensions.y / 2, 0);
+		}
+	}
 }
 
 public class tk2dSpriteAnimationClip {
