@@ -24,7 +24,7 @@ public static class Builder {
 		{ "fireRate", 0.5f }, { "timeBetweenSpawns", 0.5f }, { "waitTime", 0.5f }, { "updateTime", 0.5f }, { "delay", 0.5f }, { "delayExplode", 0.5f }, { "rotateDelay", 0.5f },
 		{ "duration", 1 }, { "expandTime", 1 }, { "scaleSpeed", 1 }, { "stayDuration", 1 }, { "stayTime", 1 }, { "homingTime", 1 }, { "fadeInDuration", 1 },
 		{ "upTime", 1 }, { "time", 1 }, { "scaleDuration", 1 }, { "endSpeed", 1 }, { "bounceTime", 1 }, { "timeBeforeExplosion", 1 },
-		{ "width", 50 }, { "maxWidth", 100 }, { "expandSize", 50 }, { "length", 50 }, { "sizeCircleDestination", 30 }, { "segmentLength", 30 },
+		{ "width", 50 }, { "maxWidth", 100 }, { "expandSize", 3 }, { "length", 50 }, { "sizeCircleDestination", 30 }, { "segmentLength", 30 },
 		{ "maxScale", 2 }, { "startScale", 1 }, { "scaleStart", 1 }, { "scaleX", 1 }, { "angle", 30 }, { "rotateAngle", 30 }, { "randomness", 30 }, { "randomRotation", 30 },
 		{ "middlePointX", 50 }, { "middlePointY", 50 }, { "maxRandomX", 50 }, { "maxRandomY", 50 }, { "distanceExplode", 100 }, { "speedExplode", 200 },
 		{ "homingRotationSpeed", 90 }, { "lerpSpeed", 4 }, { "up_y", 50 }, { "down_y", -50 },
