@@ -5,7 +5,6 @@ public class IAB : MonoBehaviour {
 	public static IAB i;
 
 	public string productChapter3 = "chapter_jun";
-	CHAPTER purchasingChapter;
 
 	void Awake() {
 		i = this;
@@ -30,13 +29,12 @@ public class IAB : MonoBehaviour {
 	}
 
 	public void purchaseProduct(CHAPTER _chapter) {
-		purchasingChapter = _chapter;
 		Store.purchase(productChapter3, onPurchased);
 	}
 
 	void onPurchased(bool _bought, string _msg) {
 		if(_bought) {
-			GameSettings.i.saveChapterUnlockedIAB(purchasingChapter);
+			GameSettings.i.saveChapterUnlockedIAB(CHAPTER.JUN);
 			Menu2.i.setSuccesfullyPurchased();
 			Menu2.i.IAB_chapterPurchased();
 		} else {

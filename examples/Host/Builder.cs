@@ -93,9 +93,10 @@ public static class Builder {
 			else if (t == typeof(ProjectileSatScale)) go.AddComponent<tk2dTiledSprite>();
 			else go.AddComponent<tk2dSprite>();
 		}
-		if (t.GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null || typeof(Projectile).IsAssignableFrom(t) || typeof(Coin).IsAssignableFrom(t))
+		if (t.GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null || typeof(Projectile).IsAssignableFrom(t) || typeof(Coin).IsAssignableFrom(t)) {
 			if (go.GetComponent<tk2dTiledSprite>() != null) go.AddComponent<BoxCollider>();
 			else go.AddComponent<SphereCollider>().radius = 16;
+		}
 	}
 
 	// A live child holding a component of type t (a Transform or GameObject: the child itself).

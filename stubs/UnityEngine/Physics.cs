@@ -99,10 +99,11 @@ namespace UnityEngine {
 		}
 		// A sphere at c of radius r against a box: a BoxCollider in its own frame, so a turned one covers no more than itself.
 		static bool inside(Vector3 c, float r, Collider box) {
-			Vector3 p = c, lo = box.box.min, hi = box.box.max;
-			if (box is BoxCollider b) { p = b.transform.InverseTransformPoint(c) - b.center; hi = b.size * 0.5f; lo = -hi; }
-			Vector3 q = Vector3.Max(lo, Vector3.Min(p, hi));
-			return ((box is BoxCollider bc ? bc.transform.TransformPoint(bc.center + q) : q) - c).sqrMagnitude < r * r;
+			if (box is BoxCollider b) {
+				Vector3 p = b.transform.InverseTransformPoint(c) - b.center, h = b.size * 0.5f;
+				return (b.transform.TransformPoint(b.center + Vector3.Max(-h, Vector3.Min(p, h))) - c).sqrMagnitude < r * r;
+			}
+			return (Vector3.Max(box.box.min, Vector3.Min(c, box.box.max)) - c).sqrMagnitude < r * r;
 		}
 
 		static void enter(Collider self, Collider other) {
