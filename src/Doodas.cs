@@ -56,8 +56,10 @@ public class Doodas : MonoBehaviour {
 					float _maxAlpha = Mathf.Lerp(minAlpha, maxAlpha, divider);
 					float _minAlpha = minAlpha + _difAlpha * i;
 
+					float _difScale = (maxScale - minScale) / amountTiles * 0.4f;
+
 					float _maxScale = Mathf.Lerp(minScale, maxScale, divider);
-					float _minScale = minScale + _difAlpha * i;
+					float _minScale = minScale + _difScale * i;
 
 					float _difSpeed = (maxSpeed - minSpeed) / amountTiles * 0.4f;
 

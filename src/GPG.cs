@@ -43,7 +43,7 @@ public class GPG : MonoBehaviour {
 
 	#region SUMBITTING DATA
 	public void sumbitAll() {
-		if (isSignedIn()) {
+		if (isSignedIn() && savedScores.Count + savedAchievements.Count > 0) {
 			requests = savedScores.Count + savedAchievements.Count;
 			foreach (var pair in savedScores) {
 				PlayGameServices.submitScore(pair.Key, pair.Value);
@@ -60,11 +60,11 @@ public class GPG : MonoBehaviour {
 	public void submitScore (BOSS _boss, int _score, int _bossLevel) {
 		if (isSignedIn()) {
 			string leaderboardID = getLeaderboardID (_boss);
-			if (leaderboardID != string.Empty && !savedScores.ContainsKey(leaderboardID)) {
-				savedScores.Add(leaderboardID, _score);
+			if (leaderboardID != string.Empty && (!savedScores.ContainsKey(leaderboardID) || savedScores[leaderboardID] < _score)) {
+				savedScores[leaderboardID] = _score;
 			}
-			if (overallLeaderboardID != string.Empty && !savedScores.ContainsKey(overallLeaderboardID) && _bossLevel < 300) {
-				savedScores.Add(overallLeaderboardID, _bossLevel + 1);
+			if (overallLeaderboardID != string.Empty && (!savedScores.ContainsKey(overallLeaderboardID) || savedScores[overallLeaderboardID] < _bossLevel + 1) && _bossLevel < 300) {
+				savedScores[overallLeaderboardID] = _bossLevel + 1;
 			}
 		}
 	}

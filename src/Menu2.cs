@@ -228,7 +228,7 @@ public class Menu2 : MonoBehaviour
                 float timeDifference = (Time.time - timeTouchPhaseEnded) / smoothTime;
                 float frameVelocity = Mathf.Lerp(scrollVelocity, 0, timeDifference);
                 scrollPosition -= frameVelocity * Time.deltaTime;
-                if (timeDifference >= smoothTime) // after the slide has stopped, velocity's value is set to 0
+                if (timeDifference >= 1) // after the slide has stopped, velocity's value is set to 0
                 {
                     scrollVelocity = 0;
                 }

@@ -101,6 +101,7 @@ public class Player : Collider2 {
 			move();
 		}
 		if (Input.GetKeyDown(KeyCode.Space)) {
+			CancelInvoke("shootProjectile_4");
 			InvokeRepeating("shootProjectile_4", 0.1f, 0.5f);
 		}
 		if (Game.i.state == STATE.PLAY && !isDead) {

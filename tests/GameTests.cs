@@ -167,6 +167,9 @@ public class GameTests {
 		Assert.True(Play.active("GUIManager/gpgScreen/gpgSucces"));
 		Assert.Empty(GPG.i.savedScores);
 		Assert.Empty(GPG.i.savedAchievements);
+		// With nothing left to send, no loading mark that no answer would end.
+		GPG.i.reSubmit();
+		Assert.False(Play.active("GUIManager/gpgScreen/gpgLoading"));
 		int score = Player.i.score;
 		Assert.Equal(score, Prime31.PlayGameServices.scores["LEADERBOARD_ID_BLU_CRABBLES"]);
 		Assert.Equal(10, Prime31.PlayGameServices.scores["LEADERBOARD_ID_OVERALL"]);

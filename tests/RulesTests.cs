@@ -136,6 +136,18 @@ public class RulesTests {
 		Assert.True(IAB.i.isChapterFreeToPlay(CHAPTER.SPC));
 	}
 
+	[Fact]
+	public void a_pending_play_games_score_gives_way_to_a_better_one() {
+		Host h = Play.start();
+		Play.run(h, "tap Menu2/start/GPG_ACHIEVEMENTS", "tap Menu2/transGPGPopup/transGPGSignin/GPG_SIGNIN", "wait 0.1");
+		GPG.i.submitScore(BOSS.BLU_SQUIZZO, 1264, 3);
+		GPG.i.submitScore(BOSS.BLU_SQUIZZO, 3000, 3);
+		GPG.i.submitScore(BOSS.BLU_SQUIZZO, 2000, 3);
+		GPG.i.submitScore(BOSS.BLU_GHOSTIN, 500, 4);
+		Assert.Equal(3000, GPG.i.savedScores["LEADERBOARD_ID_BLU_SQUIZZO"]);
+		Assert.Equal(5, GPG.i.savedScores["LEADERBOARD_ID_OVERALL"]);
+	}
+
 	static List<string> achievements(float accuracy, float time, float spent, float lives, Stats stats, Level l, int extraLives) {
 		GPG.i.clearLocalData();
 		Achievements.i.unlock(accuracy, time, spent, lives, stats, l, extraLives);
