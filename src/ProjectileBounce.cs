@@ -42,6 +42,7 @@ public class ProjectileBounce : Projectile {
 	
 	public override void disable() {
 		Utils.hideAllChilds(trans);
+		amount = 0;
 		if(tweener != null) {
 			tweener.Kill();
 		}

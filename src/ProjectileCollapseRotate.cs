@@ -65,5 +65,8 @@ public class ProjectileCollapseRotate : Projectile {
 		if(tweener != null) {
 			tweener.Kill();
 		}
+		if(tweener2 != null) {
+			tweener2.Kill();
+		}
 	}
 }

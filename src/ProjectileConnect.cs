@@ -22,7 +22,7 @@ public class ProjectileConnect : Projectile {
 	private void Update () {
 		float x = target.position.x - trans.position.x;
 		float y = target.position.y - trans.position.y;
-		float targetAngle = Mathf.LerpAngle(Mathf.Atan2(y,x) * Mathf.Rad2Deg + 90, trans.eulerAngles.z, Time.deltaTime * homingRotationSpeed);
+		float targetAngle = Mathf.LerpAngle(trans.eulerAngles.z, Mathf.Atan2(y,x) * Mathf.Rad2Deg + 90, Time.deltaTime * homingRotationSpeed);
 
 		trans.eulerAngles = new Vector3(0, 0, targetAngle);
 		trans.Translate(-Vector3.up * speed * Time.deltaTime);

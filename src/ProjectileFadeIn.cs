@@ -55,7 +55,7 @@ public class ProjectileFadeIn : Projectile
 		tweener = HOTween.To(fadeInSprite, fadeOutDuration, new TweenParms()
 				.Prop("color", new PlugColor(new Color(0,0,0,0))).Ease(EaseType.EaseInQuad).OnComplete(disable));
 		if(scaleX > 0){
-			tweener2 = HOTween.To(fadeInSprite, fadeInDuration, new TweenParms()
+			tweener2 = HOTween.To(fadeInSprite, fadeOutDuration, new TweenParms()
 				.Prop("scale", new PlugVector3X(0)).Ease(EaseType.EaseOutQuad));
 		}
 	}

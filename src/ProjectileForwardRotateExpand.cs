@@ -32,7 +32,7 @@ public class ProjectileForwardRotateExpand : Projectile
 		}
 		
 
-		originalScale = sprite[0].scale.x;
+		originalScale = sprite[0].scale.y;
 
 		Utils.hideAllChilds(trans); //hide all child object
 	}

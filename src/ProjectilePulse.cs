@@ -34,6 +34,8 @@ public class ProjectilePulse : Projectile
 		trans.position = _t.position;
 		trans.rotation = _t.rotation;
 		
+		enableCollidersRenderer();
+		
 	    Utils.showAllChilds(trans);
 				
 		tweener = HOTween.To(trans,speed,new TweenParms().Prop("position",new PlugVector3(trans.TransformPoint(0f,distance,0f))).Ease(easeType).

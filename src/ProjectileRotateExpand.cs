@@ -31,7 +31,7 @@ public class ProjectileRotateExpand : Projectile
                                        .Pause()
                                        .AutoKill(false)));
 		}
-		originalScale = sprite[0].scale.x;
+		originalScale = sprite[0].scale.y;
 		
 		Utils.hideAllChilds(trans);
 	}

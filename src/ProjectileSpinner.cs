@@ -31,6 +31,10 @@ public class ProjectileSpinner : Projectile
 	
 	void Update()
 	{
+		if(target == null)
+		{
+			return;
+		}
 		Vector3 move = -trans.right * speed * Time.deltaTime;
 		localPos += move;
 		trans.position = localPos + target.position;
@@ -53,6 +57,7 @@ public class ProjectileSpinner : Projectile
 	public override void disable()
 	{
 		localPos = Vector3.zero;
+		target = null;
 		Utils.hideAllChilds(trans);
 		StopCoroutine("destroy");
 		

@@ -53,6 +53,7 @@ public class ProjectileSpring : Projectile {
 			.OnComplete(disable)
 		);
 		
+		if(tweener2 != null) tweener2.Kill();
 		tweener2 = HOTween.To (trans, rotateSpeed,
 			new TweenParms()
 			.Prop("localEulerAngles", new PlugVector3Z(-1080, true))
