@@ -57,7 +57,7 @@ public class Boss : MonoBehaviour {
 	}
 	
 	public void checkNewPhase (Vector3 _pos) {
-		if (phase == BOSSPHASE.P1 && health < startHealth * .66f){
+		if (phase == BOSSPHASE.P1 && health > 0 && health < startHealth * .66f){
 			SoundManager.i.playFX(SOUND.boss_newphase);
 			
 			phase = BOSSPHASE.P2;
@@ -69,7 +69,7 @@ public class Boss : MonoBehaviour {
 			GUIManager.i.flashHealthBar();
 			activatePhase2();
 		}
-		else if (phase == BOSSPHASE.P2 && health < startHealth * .33f){
+		else if (phase == BOSSPHASE.P2 && health > 0 && health < startHealth * .33f){
 			SoundManager.i.playFX(SOUND.boss_newphase);
 			
 			phase = BOSSPHASE.P3;

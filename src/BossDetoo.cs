@@ -194,7 +194,7 @@ public class BossDetoo : Boss {
 	
 	private void shootLineProjectileP3()
 	{
-		List<Projectile>.Enumerator enumerator = this.lineProjectilesP2.GetEnumerator();
+		List<Projectile>.Enumerator enumerator = this.lineProjectiles.GetEnumerator();
 		{
 			while (enumerator.MoveNext())
 			{

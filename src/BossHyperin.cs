@@ -98,7 +98,7 @@ public class BossHyperin : Boss
 		tween = HOTween.To(hyperin, moveSpeedP1, new TweenParms()
 			.Prop("position", new PlugVector3X(UnityEngine.Random.Range(85f, 395f)))
 		   .Ease(EaseType.Linear)
-		   .Loops(-1, LoopType.Yoyo)
+		   .Loops(2, LoopType.Yoyo)
 		   .OnComplete(moveP1));
 	}
 

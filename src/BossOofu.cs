@@ -191,7 +191,7 @@ public class BossOofu : Boss {
 		StopCoroutine("shootScaleLoopProjectile");
 		base.deactivate();
 		
-		tween.Kill();
+		if(tween != null) tween.Kill();
 	}
 	
 	public override void resetProjectiles(){

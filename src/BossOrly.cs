@@ -193,7 +193,7 @@ public class BossOrly : Boss{
 		CancelInvoke("shootFeatherProjectile1");
 		CancelInvoke("shootFeatherProjectile2");
 		InvokeRepeating("shootFeatherProjectile1",0.01f,featherShootRateP3*2);
-		InvokeRepeating("shootFeatherProjectile2",featherShootRateP2,featherShootRateP3*2);
+		InvokeRepeating("shootFeatherProjectile2",featherShootRateP3,featherShootRateP3*2);
 	}
 	
 	public override void deactivate()

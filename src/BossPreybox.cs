@@ -271,7 +271,7 @@ public class BossPreybox : Boss{
 		}
 		// The phase tweens leave rotatingParent turned, so resetting it makes the next fight start
 		// in the phase-1 orientation.
-		rotatingParent.rotation = Quaternion.identity;
+		rotatingParent.localRotation = Quaternion.identity;
 	}
 	
 	public override void startMoving()

@@ -273,7 +273,7 @@ public class BossPreyline : Boss {
 			_prefab.disable();
 		
 		// Returns the parent to its unrotated phase-one pose for the next fight.
-		rotatingParent.rotation = Quaternion.identity;
+		rotatingParent.localRotation = Quaternion.identity;
 		
 	}
 	

@@ -112,6 +112,8 @@ public class BossRaphael : Boss {
 
 	private Tweener tweenRotate;
 
+	private Tweener tweenSpin;
+
 	private Tweener tweenPawLeft;
 
 	private Tweener tweenPawRight;
@@ -310,7 +312,7 @@ public class BossRaphael : Boss {
 
 		tweenRotate = HOTween.To(trans, rotatePhase, new TweenParms().Prop("position", new PlugVector3Path(pathRotate, PathType.Curved)).Ease(EaseType.Linear).OnComplete(startLineShootingPhase));
 
-		HOTween.To(trans, rotatePhase, new TweenParms().Prop("localEulerAngles", new PlugVector3Z(1440.0f, true)).Ease(EaseType.EaseInOutQuad));
+		tweenSpin = HOTween.To(trans, rotatePhase, new TweenParms().Prop("localEulerAngles", new PlugVector3Z(1440.0f, true)).Ease(EaseType.EaseInOutQuad));
 
 	}
 
@@ -476,6 +478,8 @@ public class BossRaphael : Boss {
 
 		if(tweenRotate != null) tweenRotate.Kill();
 
+		if(tweenSpin != null) tweenSpin.Kill();
+
 		if(tweenStart != null) tweenStart.Kill();
 
 		
@@ -501,6 +505,10 @@ public class BossRaphael : Boss {
 		CancelInvoke("shootSaiProjectile");
 
 		
+
+		if(tweenEyes != null) tweenEyes.Kill();
+
+		if(tweenEyes2 != null) tweenEyes2.Kill();
 
 		eyes.color = Color.black;
 

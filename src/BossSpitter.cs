@@ -224,6 +224,8 @@ public class BossSpitter : Boss {
 		this.fireballAmount = this.fireballAmountP2;
 		this.beamShootRate = this.beamShootRateP2;
 		this.beamTimeBetweenSpawns = this.beamTimeBetweenSpawnsP2;
+		this.CancelInvoke("shootFireballProjectile");
+		base.InvokeRepeating("shootFireballProjectile", this.fireballShootRateP2, this.fireballShootRateP2);
 	}
 	
 	public override void activatePhase3()
@@ -233,6 +235,8 @@ public class BossSpitter : Boss {
 		this.fireballAmount = this.fireballAmountP3;
 		this.beamShootRate = this.beamShootRateP3;
 		this.beamTimeBetweenSpawns = this.beamTimeBetweenSpawnsP3;
+		this.CancelInvoke("shootFireballProjectile");
+		base.InvokeRepeating("shootFireballProjectile", this.fireballShootRateP3, this.fireballShootRateP3);
 	}
 	
 	public override void deactivate()

@@ -271,7 +271,7 @@ public class BossZodiax : Boss
     }
     public override void deactivate()
     {
-        StopCoroutine("startP1");
+        CancelInvoke("startP1");
         StopCoroutine("startTransitionStarMap");
         StopCoroutine("transitionStarMap");
         StopCoroutine("shootBallProjectile");
