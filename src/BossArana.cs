@@ -223,10 +223,10 @@ public class BossArana : Boss {
 		
 	private void moveLegs(){
 		foreach(Tweener t in tweenLeftLegs){
-			t.Restart();
+			if(t != null) t.Restart();
 		}
 		foreach(Tweener t in tweenRightLegs){
-			t.Restart();
+			if(t != null) t.Restart();
 		}
 	}
 	

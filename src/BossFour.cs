@@ -194,6 +194,7 @@ public class BossFour : Boss
 			chargeTween.Kill();
 
 		timer = 0;
+		state = BOSS_STATE.INIT;
 		charge.transform.position = trans.position;
 		eyes.color = Color.black;
 		Utils.hideAllChilds(charge);

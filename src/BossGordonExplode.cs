@@ -115,6 +115,7 @@ public class BossGordonExplode : Projectile
 				                        .Loops(-1, LoopType.Restart)
 									   );
 			// rotation						   
+			tweenRotate.Kill();
 			tweenRotate		=	HOTween.To(trans, rotateSpeed, 
 				                       	new TweenParms()
 				                        .Prop("localEulerAngles", new PlugVector3(new Vector3(0,0,360), true))

@@ -5,7 +5,7 @@
  * activatePhase1 places the boss and calls startMoving, whose entry tween completes into
  * startMovingPath; that starts the path loop, both repeating shots and the endless body drift.
  * Later phases add rotate shots, shorten the main interval and speed up the path tween. deactivate
- * cancels the invokes, kills the movement and shield tweens and pauses the wings.
+ * cancels the invokes, kills the movement, drift and shield tweens and pauses the wings.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -100,7 +100,7 @@ public class BossLoopaer : Boss
 	
 	/// <summary>
 	/// Tweens mainBody from where it is to a random local point within 130 units, and OnComplete
-	/// calls this method again, so the drift chains forever, one second per hop.
+	/// calls this method again, so the drift chains until deactivate kills it, one second per hop.
 	/// </summary>
 	void moveMainBody()
 	{
@@ -193,6 +193,8 @@ public class BossLoopaer : Boss
 		// tweenShields exists only after startMoving has run at least once.
 		if(tweenShields!=null)
 			tweenShields.Kill();
+		if(tweenMainBodyMove!=null)
+			tweenMainBodyMove.Kill();
 		tweenLeftWing.Pause();
 		tweenRightWing.Pause();
 	}

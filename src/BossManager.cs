@@ -29,8 +29,8 @@ public class BossManager : MonoBehaviour {
 	}
 
 	public void destroyAllBosses () {
-		foreach (Boss boss in bossList){
-			Destroy(boss);
+		foreach (Boss boss in spawnedBosses){
+			Destroy(boss.gameObject);
 		}
 	}
 
@@ -72,7 +72,7 @@ public class BossManager : MonoBehaviour {
 			if(currentIndex < spawnedBosses.Count){
 				currentBoss = spawnedBosses[currentIndex];
 				currentBoss.activatePhase1();
-				GUIManager.i.showBossName((int)GameSettings.i.getCurrentLevel().type + 1, GameSettings.i.getCurrentLevel().name, GameSettings.i.getCurrentLevel().isChallenge);
+				if(GameSettings.i) GUIManager.i.showBossName((int)GameSettings.i.getCurrentLevel().type + 1, GameSettings.i.getCurrentLevel().name, GameSettings.i.getCurrentLevel().isChallenge);
 			}
 			else {
 				StartCoroutine(Game.i.finishGame());
@@ -86,7 +86,7 @@ public class BossManager : MonoBehaviour {
 		if(currentIndex < spawnedBosses.Count){
 			currentBoss = spawnedBosses[currentIndex];
 			currentBoss.activatePhase1();
-			GUIManager.i.showBossName((int)GameSettings.i.getCurrentLevel().type + 1, GameSettings.i.getCurrentLevel().name, GameSettings.i.getCurrentLevel().isChallenge);
+			if(GameSettings.i) GUIManager.i.showBossName((int)GameSettings.i.getCurrentLevel().type + 1, GameSettings.i.getCurrentLevel().name, GameSettings.i.getCurrentLevel().isChallenge);
 		}
 		else {
 			StartCoroutine(Game.i.finishGame());
