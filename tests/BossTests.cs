@@ -30,8 +30,9 @@ public class BossTests {
 		return h;
 	}
 
-	// The boss's level on the upgrade screen, with the upgrades named bought to the top.
-	static Host level(BOSS boss, params string[] upgrades) {
+	// The boss's level on the upgrade screen, its pools filled, its attacks not started, with the upgrades named
+	// bought to the top.
+	public static Host level(BOSS boss, params string[] upgrades) {
 		Host h = save(boss);
 		Play.toLevel(h, boss);
 		foreach (string upgrade in upgrades)

@@ -5,20 +5,6 @@ using UnityEngine;
 using Xunit;
 
 public class ProjectileTests {
-	// A host on the level's upgrade screen: the boss built, its pools filled, its attacks not started.
-	static Host level(BOSS boss) {
-		CHAPTER chapter = (CHAPTER)((int)boss % 300 / 10 + 1);
-		Host h = Play.start(Play.prefs("PROGRESS" + chapter, 9, "CHAP_UNLOCKED" + (int)chapter, 1));
-		if (chapter == CHAPTER.JUN) {
-			Play.run(h, "wait 1", "tap Menu2/start/Main", "wait 3", "tap " + (int)boss, "wait 1");
-			Store.paid = true;
-			try { Play.run(h, "tap Menu2/transLevelPopup/iab_unlock_chapter/IAP_BUYCHAPTER", "wait 1"); } finally { Store.paid = false; }
-			Play.run(h, "key Escape", "wait 1.5", "key Escape", "wait 1.5");
-		}
-		Play.toLevel(h, boss);
-		return h;
-	}
-
 	// The first projectile of a pool the boss keeps in a private list.
 	static T pooled<T>(string list) where T : Projectile {
 		Boss boss = BossManager.i.currentBoss;
@@ -38,7 +24,7 @@ public class ProjectileTests {
 
 	[Fact]
 	public void a_bounce_with_a_bounce_amount_bounces_again_when_reused() {
-		Host h = level(BOSS.BLU_MOORISH);
+		Host h = BossTests.level(BOSS.BLU_MOORISH);
 		ProjectileBounce p = made<ProjectileBounce>();
 		p.bounceAmount = 1;
 		p.activate(spot(240, 600));
@@ -52,7 +38,7 @@ public class ProjectileTests {
 
 	[Fact]
 	public void a_pulse_reused_through_the_one_argument_activate_can_be_seen_and_hit() {
-		Host h = level(BOSS.JUN_INSECTO);
+		Host h = BossTests.level(BOSS.JUN_INSECTO);
 		ProjectilePulse p = pooled<ProjectilePulse>("pulseProjectiles");
 		Transform spawn = spot(240, 800);
 		spawn.eulerAngles = new Vector3(0, 0, 180);
@@ -68,7 +54,7 @@ public class ProjectileTests {
 
 	[Fact]
 	public void a_spinner_flies_by_its_tween_after_the_three_argument_activate() {
-		Host h = level(BOSS.BLU_MOORISH);
+		Host h = BossTests.level(BOSS.BLU_MOORISH);
 		ProjectileSpinner p = made<ProjectileSpinner>();
 		// First shot through the three-argument activate, then again after a shot that followed its spawn point.
 		for (int i = 0; i < 2; i++) {
@@ -86,8 +72,8 @@ public class ProjectileTests {
 
 	[Fact]
 	public void a_connect_shot_turns_to_its_target_and_reaches_it() {
-		Host h = level(BOSS.AIR_SVALORS);
-		Play.run(h, "tap GUIManager/upgradeScreen/PLAY", "tap GUIManager/instructionScreen/CONTINUE", "wait 4");
+		Host h = BossTests.level(BOSS.AIR_SVALORS);
+		Play.run(h, "tap GUIManager/upgradeScreen/PLAY", "wait 4");
 		BossSvalors boss = (BossSvalors)BossManager.i.currentBoss;
 		ProjectileConnect p = pooled<ProjectileConnect>("connectProjectiles");
 		// Fired while the two bodies are apart: a shot fired on svalor2 is done at once.
@@ -100,7 +86,7 @@ public class ProjectileTests {
 
 	[Fact]
 	public void a_collapse_rotate_disabled_midway_moves_no_part() {
-		Host h = level(BOSS.BLU_MOORISH);
+		Host h = BossTests.level(BOSS.BLU_MOORISH);
 		ProjectileCollapseRotate p = made<ProjectileCollapseRotate>();
 		p.speed = 1.5f;
 		p.activate(spot(240, 600));
@@ -115,7 +101,7 @@ public class ProjectileTests {
 
 	[Fact]
 	public void a_spring_stops_turning_once_it_is_back() {
-		Host h = level(BOSS.SPC_DETOO);
+		Host h = BossTests.level(BOSS.SPC_DETOO);
 		ProjectileSpring p = pooled<ProjectileSpring>("springProjectiles");
 		p.activate(BossManager.i.currentBoss.trans);
 		h.wait(2.5f);
