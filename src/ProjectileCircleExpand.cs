@@ -37,7 +37,7 @@ public class ProjectileCircleExpand : Projectile {
 		float newDistance = Random.Range(distance - 125, distance + 100);
 		Utils.showAllChilds(trans);
 
-		Vector3 dest = (Vector3) (destination + Random.insideUnitCircle * sizeCircleDestination);
+		Vector3 dest = destination + Random.insideUnitCircle * sizeCircleDestination;
 
 		tweener = HOTween.To(trans, speed, new TweenParms()
 			.Prop("position", new PlugVector3(dest))

@@ -22,7 +22,7 @@ public class ProjectileLaserLine : Projectile
 		trans = this.transform;
 		projectiles[0] = trans.FindChild("projectile1");
 		projectiles[1] = trans.FindChild("projectile2");
-		laser = (trans.FindChild("laser")).GetComponent<tk2dSprite>();
+		laser = trans.FindChild("laser").GetComponent<tk2dSprite>();
 		destination1 = new Vector3(destination1.x * 480f, destination1.y * 800f, 0);
 		destination2 = new Vector3(destination2.x * 480f, destination2.y * 800f, 0);
 		Utils.hideAllChilds(trans);

@@ -51,10 +51,10 @@ public class ProjectileLineExplode : Projectile
 	{
 		if(_explodeLeft)
 		{
-			trans.localEulerAngles += new Vector3(0,0,(90+Random.Range(-(randomness), randomness)));
+			trans.localEulerAngles += new Vector3(0,0,(90+Random.Range(-randomness, randomness)));
 		} else
 		{
-			trans.localEulerAngles += new Vector3(0,0,(-90+Random.Range(-(randomness), randomness)));
+			trans.localEulerAngles += new Vector3(0,0,(-90+Random.Range(-randomness, randomness)));
 		}
 		tweener = HOTween.To(trans, speedExplode, new TweenParms().Prop("position", trans.TransformPoint(0, distanceExplode, 0)).SpeedBased().OnComplete(disable).Delay(delayExplode));
 	}

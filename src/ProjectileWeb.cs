@@ -54,11 +54,11 @@ public class ProjectileWeb : Projectile {
 		
 		List<Vector3> verts = new List<Vector3>();
 		
-		Vector3 vert = (Vector3)Utils.GetUnitOncircle(Random.Range(0+stepRad*0.2f,stepRad-stepRad*0.2f), radStep);
+		Vector3 vert = Utils.GetUnitOncircle(Random.Range(0+stepRad*0.2f,stepRad-stepRad*0.2f), radStep);
 		verts.Add(vert);
 		
 		for(int j = 1; j < sides; j++){
-			Vector3 vert2 = (Vector3)Utils.GetUnitOncircle(Random.Range(j*stepRad+stepRad*0.2f, (j+1)*stepRad-stepRad*0.2f), radStep);
+			Vector3 vert2 = Utils.GetUnitOncircle(Random.Range(j*stepRad+stepRad*0.2f, (j+1)*stepRad-stepRad*0.2f), radStep);
 			verts.Add(vert2);
 		}
 		verts.Add(vert);
