@@ -9,7 +9,7 @@ public class ProjectileInsideBoxTrail : Projectile {
 	public Trail trail;
 	Bounds[] bounds = new Bounds[2];
 	Vector3[] normals = new Vector3[2];
-	bool test = true;
+	bool canReflect = true;
 
 	void Awake ()
 	{
@@ -27,7 +27,7 @@ public class ProjectileInsideBoxTrail : Projectile {
 	{
 		trans.position = _t.position;
 		trans.rotation = _t.rotation;
-		test = true;
+		canReflect = true;
 		Utils.showAllChilds(trans); //show all child objects
 		tweener = HOTween.To(trans, speed, new TweenParms().Prop("position", trans.TransformPoint(0,distance,0)).SpeedBased().OnComplete(disable));
 		StartCoroutine(trail.enable());
@@ -41,7 +41,7 @@ public class ProjectileInsideBoxTrail : Projectile {
 
 	bool isOutsideBox ()
 	{
-		if(test){
+		if(canReflect){
 			for(int i=0; i<bounds.Length; i++){
 				if(bounds[i].Contains(trans.position)){
 					Vector3 newDirection = Vector3.Reflect(-trans.up,normals[i]);
@@ -65,9 +65,9 @@ public class ProjectileInsideBoxTrail : Projectile {
 	
 	IEnumerator cantHit ()
 	{
-		test = false;
+		canReflect = false;
 		yield return new WaitForSeconds(0.2f);
-		test = true;
+		canReflect = true;
 	}
 
 	public override void disable ()
