@@ -8,7 +8,8 @@ public class ProjectilePulse : Projectile
 	public Collider[] col;
 	Renderer rend;
 
-	public bool _active = true;				public float timeBeforeActive = 3f;
+	public bool _active = true;
+	public float timeBeforeActive = 3f;
 	public Projectile shootProjectile;
 	public Transform[] spawns;
 	public int amount;
