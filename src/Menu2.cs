@@ -116,16 +116,16 @@ public class Menu2 : MonoBehaviour
         Utils.hideAllChilds(transPromoSucces);
 
         //get LevelGameObjects from scene
-        foreach (BOSS @boss in System.Enum.GetValues(typeof(BOSS)))
+        foreach (BOSS boss in System.Enum.GetValues(typeof(BOSS)))
         {
-            GameObject go = GameObject.Find(((int)@boss).ToString());
+            GameObject go = GameObject.Find(((int)boss).ToString());
             if (go != null)
             {
                 levelGameObjects2.Add((int)go.GetComponent<LevelGameObject>()._boss, go.GetComponent<LevelGameObject>());
             }
             else
             {
-                Debug.Log("cant find" + (int)@boss + 1);
+                Debug.Log("cant find" + (int)boss + 1);
             }
         }
 
@@ -298,7 +298,7 @@ public class Menu2 : MonoBehaviour
                 }
                 else
                 {
-                    if ((int)currentState == 0)
+                    if (currentState == MENUSTATE2.INIT)
                     { time = 2.6f; }
                     int level = (int)GameSettings.i.getLastPlayed();
                     y = levelGameObjects2[level].gameObject.transform.position.y - 400;
