@@ -127,7 +127,7 @@ public class GUIManager : MonoBehaviour
 		Debug.Log("showPauseScreen");
 		if(BossManager.i.currentBoss.gameObject.activeSelf)
 		{
-			pauseStats.text = "accuracy="+(Player.i.shotsFired > 0 ? Math.Round((float)Player.i.shotsHit/(float)Player.i.shotsFired*100f,1) : 0)+"%\ntime="+Math.Round(Player.i.gameTime,1)+"s\ndps="+Math.Round(Player.i.dps,1)+"  (*"+Math.Round(Player.i.moneyMultiplier,2)+")";
+			pauseStats.text = "accuracy="+(Player.i.shotsFired > 0 ? Math.Round((float)Player.i.shotsHit/Player.i.shotsFired*100f,1) : 0)+"%\ntime="+Math.Round(Player.i.gameTime,1)+"s\ndps="+Math.Round(Player.i.dps,1)+"  (*"+Math.Round(Player.i.moneyMultiplier,2)+")";
 			pauseStats.Commit();
 		}
 		holdHerePulse.activate(Player.i.trans.position);
@@ -136,7 +136,7 @@ public class GUIManager : MonoBehaviour
 
 	public void resetPauseStats()
 	{
-		pauseStats.text = "accuracy="+(Player.i.shotsFired > 0 ? Math.Round((float)Player.i.shotsHit/(float)Player.i.shotsFired*100f,1) : 0)+"%\ntime="+Math.Round(Player.i.gameTime,1)+"s\ndps="+Math.Round(Player.i.dps,1)+"  (*"+Math.Round(Player.i.moneyMultiplier,2)+")";
+		pauseStats.text = "accuracy="+(Player.i.shotsFired > 0 ? Math.Round((float)Player.i.shotsHit/Player.i.shotsFired*100f,1) : 0)+"%\ntime="+Math.Round(Player.i.gameTime,1)+"s\ndps="+Math.Round(Player.i.dps,1)+"  (*"+Math.Round(Player.i.moneyMultiplier,2)+")";
 		pauseStats.Commit();
 	}
 
