@@ -191,10 +191,10 @@ public class GUIManager : MonoBehaviour
 		float y2 = y1;
 		float z2 = z1;
 
-		float moveDistance = 0.5f;
+		float moveTime = 0.5f;
 
 		instructionScreen.position = new Vector3(-480,y2,z2);
-		HOTween.To(instructionScreen,moveDistance,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
+		HOTween.To(instructionScreen,moveTime,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
 		Utils.showAllChilds(instructionScreen);
 	}
 
@@ -214,7 +214,7 @@ public class GUIManager : MonoBehaviour
 		float y2 = y1;
 		float z2 = z1;
 		
-		float moveDistance = 0.5f;
+		float moveTime = 0.5f;
 
 		finishedScreen.position = new Vector3(-480,y2,z2);
 		gpgScreen.position = new Vector3(-480,y2,z2);
@@ -225,8 +225,8 @@ public class GUIManager : MonoBehaviour
 		stars3Text.text=_stars3.ToString();
 		stars3Text.Commit();
 
-		HOTween.To(finishedScreen,moveDistance,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
-		HOTween.To(gpgScreen,moveDistance,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
+		HOTween.To(finishedScreen,moveTime,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
+		HOTween.To(gpgScreen,moveTime,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
 
 		Utils.showAllChilds(finishedScreen);
 		Utils.hideAllChilds(lostButtons);
@@ -282,7 +282,7 @@ public class GUIManager : MonoBehaviour
 		float y2 = y1;
 		float z2 = z1;
 		
-		float moveDistance = 0.5f;
+		float moveTime = 0.5f;
 		
 		finishedScreen.position = new Vector3(-480,y2,z2);
 
@@ -292,7 +292,7 @@ public class GUIManager : MonoBehaviour
 		stars3Text.text=_stars3.ToString();
 		stars3Text.Commit();
 
-		HOTween.To(finishedScreen,moveDistance,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
+		HOTween.To(finishedScreen,moveTime,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
 
 		if(_collectedMoney>0)
 		{
@@ -348,10 +348,10 @@ public class GUIManager : MonoBehaviour
 		float y2 = y1;
 		float z2 = z1;
 		
-		float moveDistance = 0.5f;
+		float moveTime = 0.5f;
 		
 		upgradeScreen.position = new Vector3(-480,y2,z2);
-		HOTween.To(upgradeScreen,moveDistance,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
+		HOTween.To(upgradeScreen,moveTime,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
 		Utils.showAllChilds(upgradeScreen);
 		Utils.showAllChilds(healthbarTransform);
 		hideScoreLives();
@@ -607,10 +607,10 @@ public class GUIManager : MonoBehaviour
 		float y2 = y1;
 		float z2 = z1;
 		
-		float moveDistance = 0.4f;
+		float moveTime = 0.4f;
 		
 		powerupInfoScreen.position = new Vector3(-480,y2,z2);
-		HOTween.To(powerupInfoScreen,moveDistance,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
+		HOTween.To(powerupInfoScreen,moveTime,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
 		
 
 		powerupInfoHeader.text = _headerName;
@@ -636,10 +636,10 @@ public class GUIManager : MonoBehaviour
 		float y2 = y1;
 		float z2 = z1;
 		
-		float moveDistance = 0.4f;
+		float moveTime = 0.4f;
 		
 		powerupScreen.position = new Vector3(-480,y2,z2);
-		HOTween.To(powerupScreen,moveDistance,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
+		HOTween.To(powerupScreen,moveTime,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
 		
 		Utils.showAllChilds(powerupScreen);
 	}
@@ -749,12 +749,12 @@ public class GUIManager : MonoBehaviour
 		float y2 = y1;
 		float z2 = z1;
 		
-		float moveDistance = 0.4f;
+		float moveTime = 0.4f;
 		
 		finishedScreen.position = new Vector3(0,y2,z2);
 		
 		gpgHideParent();
-		HOTween.To(finishedScreen,moveDistance,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
+		HOTween.To(finishedScreen,moveTime,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
 
 	}
 
@@ -768,12 +768,12 @@ public class GUIManager : MonoBehaviour
 		float y2 = y1;
 		float z2 = z1;
 		
-		float moveDistance = 0.4f;
+		float moveTime = 0.4f;
 		
 		finishedScreen.position = new Vector3(480,y2,z2);
 		
 		gpgShowParent();
-		HOTween.To(finishedScreen,moveDistance,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
+		HOTween.To(finishedScreen,moveTime,new TweenParms().Prop("position",new PlugVector3(new Vector3(x1,y1,z1),EaseType.EaseInCubic)));
 
 	}
 
