@@ -502,10 +502,10 @@ public class GameSettings : MonoBehaviour {
 	#region HIGHSCORE
 	public float getHighScore(BOSS _boss){
 		// Keyed by boss name, e.g. HIGHSCORESPC_ZIGNAL, and 0 when never saved.
-		return (float)PlayerPrefs.GetFloat("HIGHSCORE"+_boss.ToString(), 0);
+		return PlayerPrefs.GetFloat("HIGHSCORE"+_boss.ToString(), 0);
 	}
 	public float getHighScoreCurrent(){
-		return (float)PlayerPrefs.GetFloat("HIGHSCORE"+currentLevel.type.ToString(), 0);
+		return PlayerPrefs.GetFloat("HIGHSCORE"+currentLevel.type.ToString(), 0);
 	}
 	public void saveHighscore(float _score){
 		if(checkIfNewHighscore(_score)){
