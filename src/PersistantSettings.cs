@@ -293,8 +293,8 @@ public class GameSettings : MonoBehaviour {
 		// so JUN_JHONNY gives "bosses/jun/jhonny/boss_jhonny"; if no Boss prefab is at that path,
 		// Resources.Load returns null and Instantiate throws.
 		string chapterName = currentLevel.type.ToString ().ToLowerInvariant ().Remove(3);
-		string worldName = currentLevel.type.ToString ().ToLowerInvariant ().Remove(0,4);
-		string prefabPath = "bosses/"+chapterName+"/"+worldName+"/boss_"+worldName;
+		string bossName = currentLevel.type.ToString ().ToLowerInvariant ().Remove(0,4);
+		string prefabPath = "bosses/"+chapterName+"/"+bossName+"/boss_"+bossName;
 
 		Boss boss = (Boss)Instantiate (Resources.Load(prefabPath, typeof(Boss)));
 
@@ -313,8 +313,8 @@ public class GameSettings : MonoBehaviour {
 		
 		for(int i = minIndex; i < minIndex+10; i++){
 			string chapterName = ((BOSS)i).ToString ().ToLowerInvariant ().Remove(3);
-			string worldName = ((BOSS)i).ToString ().ToLowerInvariant ().Remove(0,4);
-			string prefabPath = "bosses/"+chapterName+"/"+worldName+"/boss_"+worldName;
+			string bossName = ((BOSS)i).ToString ().ToLowerInvariant ().Remove(0,4);
+			string prefabPath = "bosses/"+chapterName+"/"+bossName+"/boss_"+bossName;
 			
 			Boss boss = (Boss)Instantiate (Resources.Load(prefabPath, typeof(Boss)));
 			
