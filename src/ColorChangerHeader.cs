@@ -6,11 +6,11 @@ using UnityEngine;
 
 public class ColorChangerHeader : MonoBehaviour 
 {
-	private tk2dTextMesh sprite;
+	private tk2dTextMesh text;
 	
 	void Awake() 
 	{
-		sprite = GetComponent<tk2dTextMesh>();
+		text = GetComponent<tk2dTextMesh>();
 		setColor();
 	}
 	
@@ -21,25 +21,25 @@ public class ColorChangerHeader : MonoBehaviour
 		switch(GameSettings.i.getCurrentLevel().chapter)
 		{
 		case CHAPTER.BLU:
-			sprite.color = new Color(.0f,.26f,.27f);
-			sprite.color2 = new Color(.03f,.6f,.72f);
+			text.color = new Color(.0f,.26f,.27f);
+			text.color2 = new Color(.03f,.6f,.72f);
 			break;
 		case CHAPTER.AIR:
-			sprite.color = new Color(.26f,.27f,.0f);
-			sprite.color2 = new Color(.86f,.92f,.0f);
+			text.color = new Color(.26f,.27f,.0f);
+			text.color2 = new Color(.86f,.92f,.0f);
 			break;
 		case CHAPTER.JUN:
-			sprite.color = new Color(0.0f, .23f, 0.0f);
-			sprite.color2 = new Color(0.26f, 1.0f, .0f);
+			text.color = new Color(0.0f, .23f, 0.0f);
+			text.color2 = new Color(0.26f, 1.0f, .0f);
 			break;
 		case CHAPTER.SPC:
-			sprite.color = new Color(.21f,.0f,.27f);
-			sprite.color2 = new Color(.78f,.0f,.92f);
+			text.color = new Color(.21f,.0f,.27f);
+			text.color2 = new Color(.78f,.0f,.92f);
 			break;
 		}
 		// The text mesh shows the new colours only after Commit. Commit runs for every chapter,
 		// including MENU, which has no case.
-		sprite.Commit();
+		text.Commit();
 		}
 	}
 }
