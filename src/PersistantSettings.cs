@@ -293,8 +293,8 @@ public class GameSettings : MonoBehaviour {
 		// so JUN_JHONNY gives "bosses/jun/jhonny/boss_jhonny"; if no Boss prefab is at that path,
 		// Resources.Load returns null and Instantiate throws.
 		string chapterName = currentLevel.type.ToString ().ToLowerInvariant ().Remove(3);
-		string worldName = currentLevel.type.ToString ().ToLowerInvariant ().Remove(0,4);
-		string prefabPath = "bosses/"+chapterName+"/"+worldName+"/boss_"+worldName;
+		string bossName = currentLevel.type.ToString ().ToLowerInvariant ().Remove(0,4);
+		string prefabPath = "bosses/"+chapterName+"/"+bossName+"/boss_"+bossName;
 
 		Boss boss = (Boss)Instantiate (Resources.Load(prefabPath, typeof(Boss)));
 
@@ -313,8 +313,8 @@ public class GameSettings : MonoBehaviour {
 		
 		for(int i = minIndex; i < minIndex+10; i++){
 			string chapterName = ((BOSS)i).ToString ().ToLowerInvariant ().Remove(3);
-			string worldName = ((BOSS)i).ToString ().ToLowerInvariant ().Remove(0,4);
-			string prefabPath = "bosses/"+chapterName+"/"+worldName+"/boss_"+worldName;
+			string bossName = ((BOSS)i).ToString ().ToLowerInvariant ().Remove(0,4);
+			string prefabPath = "bosses/"+chapterName+"/"+bossName+"/boss_"+bossName;
 			
 			Boss boss = (Boss)Instantiate (Resources.Load(prefabPath, typeof(Boss)));
 			
@@ -502,10 +502,10 @@ public class GameSettings : MonoBehaviour {
 	#region HIGHSCORE
 	public float getHighScore(BOSS _boss){
 		// Keyed by boss name, e.g. HIGHSCORESPC_ZIGNAL, and 0 when never saved.
-		return (float)PlayerPrefs.GetFloat("HIGHSCORE"+_boss.ToString(), 0);
+		return PlayerPrefs.GetFloat("HIGHSCORE"+_boss.ToString(), 0);
 	}
 	public float getHighScoreCurrent(){
-		return (float)PlayerPrefs.GetFloat("HIGHSCORE"+currentLevel.type.ToString(), 0);
+		return PlayerPrefs.GetFloat("HIGHSCORE"+currentLevel.type.ToString(), 0);
 	}
 	public void saveHighscore(float _score){
 		if(checkIfNewHighscore(_score)){
