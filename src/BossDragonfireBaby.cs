@@ -30,7 +30,7 @@ public class BossDragonfireBaby : MonoBehaviour {
 		// SpeedBased makes this a speed in units per second, so a 300-unit leg at 100 takes 3 s.
 		float duration = Random.Range(70f, 145f);
 		// Heading from the current position to the target, turned into a Z angle with 90 added.
-		float angle = (Mathf.Atan2(target.y - trans.position.y, target.x - trans.position.x) * 57.29578f) + 90;
+		float angle = (Mathf.Atan2(target.y - trans.position.y, target.x - trans.position.x) * Mathf.Rad2Deg) + 90;
 		tween = HOTween.To(trans, duration, new TweenParms().Prop("position", new PlugVector3(target))
 		                   .Ease(EaseType.Linear)
 		                   .SpeedBased()

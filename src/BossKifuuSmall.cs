@@ -37,7 +37,7 @@ public class BossKifuuSmall : Projectile {
 	}
 
 	private void OnTriggerEnter(Collider _col) {
-		if(_col.gameObject.layer == 0xa)
+		if(_col.gameObject.layer == 10)
 			BossManager.i.currentBoss.hit(_col);
 	}
 

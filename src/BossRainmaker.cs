@@ -105,7 +105,7 @@ public class BossRainmaker : Boss {
 		// Atan2 gives radians, which are scaled to degrees and then turned a quarter turn so the
 		// spawn's z angle points at the player. For a player straight below the boss, atan2 gives
 		// -90 degrees and the z angle becomes 0.
-		float _deg = Mathf.Atan2(_yDif, _xDif) * 57.29578f + 90;
+		float _deg = Mathf.Atan2(_yDif, _xDif) * Mathf.Rad2Deg + 90;
 		
 		spawnLightning.eulerAngles = new Vector3(0, 0, _deg);
 		

@@ -168,7 +168,7 @@ public class BossSpitter : Boss {
 		{
 			float dx = this.lookAt.position.x - this.spawnFireballProjectiles[i].position.x;
 			float dy = this.lookAt.position.y - this.spawnFireballProjectiles[i].position.y;
-			float angle = Mathf.Atan2(dy, dx) * 57.29578f + 90f;
+			float angle = Mathf.Atan2(dy, dx) * Mathf.Rad2Deg + 90f;
 			this.spawnFireballProjectiles[i].eulerAngles = new Vector3(0f, 0f, angle);
 		}
 	}
