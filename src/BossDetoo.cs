@@ -50,10 +50,6 @@ public class BossDetoo : Boss {
 	
 	private Transform spawnLineProjectileP2;
 	
-	public BossDetoo()
-	{
-	}
-	
 	private void Start()
 	{
 		base.init();
@@ -91,7 +87,7 @@ public class BossDetoo : Boss {
 		{
 			this.tween.Kill();
 		}
-		this.tween = HOTween.To(this.trans, 1f, (new TweenParms()).Prop("position", new PlugVector3(this.pathP2[0])).Ease(EaseType.EaseOutSine).OnComplete(new TweenDelegate.TweenCallback(this.startP2)));
+		this.tween = HOTween.To(this.trans, 1f, (new TweenParms()).Prop("position", new PlugVector3(this.pathP2[0])).Ease(EaseType.EaseOutSine).OnComplete(this.startP2));
 
 		this.CancelInvoke("shootLineProjectileP1");
 		this.InvokeRepeating("shootLineProjectileP2", 0.75f, this.lineShootRateP2);
@@ -112,7 +108,7 @@ public class BossDetoo : Boss {
 		{
 			this.tween.Kill();
 		}
-		this.tween = HOTween.To(this.trans, 1f, (new TweenParms()).Prop("position", new PlugVector3(this.path[0])).Ease(EaseType.EaseOutSine).OnComplete(new TweenDelegate.TweenCallback(this.startP3)));
+		this.tween = HOTween.To(this.trans, 1f, (new TweenParms()).Prop("position", new PlugVector3(this.path[0])).Ease(EaseType.EaseOutSine).OnComplete(this.startP3));
 		
 		this.CancelInvoke("shootLineProjectileP1");
 		this.CancelInvoke("shootLineProjectileP2");
@@ -146,15 +142,13 @@ public class BossDetoo : Boss {
 		
 		for (int i = 0; i < 3; i++)
 		{
-			List<Projectile>.Enumerator enumerator = this.lineProjectiles.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (Projectile current in this.lineProjectiles)
 			{
-				Projectile current = enumerator.Current;
 				if (current.gameObject.active)
 				{
 					continue;
 				}
-				this.spawnLineProjectile.position = new Vector3(-15f, startY - (float)i * 400f, 0f);
+				this.spawnLineProjectile.position = new Vector3(-15f, startY - i * 400f, 0f);
 				current.activate(this.spawnLineProjectile);
 				break;
 			}
@@ -177,15 +171,13 @@ public class BossDetoo : Boss {
 		
 		for (int i = 0; i < 3; i++)
 		{
-			List<Projectile>.Enumerator enumerator = this.lineProjectilesP2.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (Projectile current in this.lineProjectilesP2)
 			{
-				Projectile current = enumerator.Current;
 				if (current.gameObject.active)
 				{
 					continue;
 				}
-				this.spawnLineProjectileP2.position = new Vector3(startX + (float)i * 240f, 800f, 0f);
+				this.spawnLineProjectileP2.position = new Vector3(startX + i * 240f, 800f, 0f);
 				current.activate(this.spawnLineProjectileP2);
 				break;
 			}
@@ -194,36 +186,28 @@ public class BossDetoo : Boss {
 	
 	private void shootLineProjectileP3()
 	{
-		List<Projectile>.Enumerator enumerator = this.lineProjectiles.GetEnumerator();
+		foreach (Projectile current in this.lineProjectiles)
 		{
-			while (enumerator.MoveNext())
+			if (current.gameObject.active)
 			{
-				Projectile current = enumerator.Current;
-				if (current.gameObject.active)
-				{
-					continue;
-				}
-				this.spawnLineProjectile.position = new Vector3(-15f, UnityEngine.Random.Range(75f, 675f), 0f);
-				current.activate(this.spawnLineProjectile);
-				break;
+				continue;
 			}
+			this.spawnLineProjectile.position = new Vector3(-15f, UnityEngine.Random.Range(75f, 675f), 0f);
+			current.activate(this.spawnLineProjectile);
+			break;
 		}
 	}
 	
 	private IEnumerator shootSpringProjectile()
 	{
-		List<Projectile>.Enumerator enumerator = this.springProjectiles.GetEnumerator();
+		foreach (Projectile current in this.springProjectiles)
 		{
-			while (enumerator.MoveNext())
+			if (current.gameObject.active)
 			{
-				Projectile current = enumerator.Current;
-				if (current.gameObject.active)
-				{
-					continue;
-				}
-				current.activate(this.trans);
-				break;
+				continue;
 			}
+			current.activate(this.trans);
+			break;
 		}
 		yield return new WaitForSeconds(this.springShootRate);
 		base.StartCoroutine("shootSpringProjectile");
@@ -283,29 +267,17 @@ public class BossDetoo : Boss {
 	
 	public override void resetProjectiles()
 	{
-		List<Projectile>.Enumerator enumerator = this.lineProjectiles.GetEnumerator();
+		foreach (Projectile current in this.lineProjectiles)
 		{
-			while (enumerator.MoveNext())
-			{
-				Projectile current = enumerator.Current;
-				current.disable();
-			}
+			current.disable();
 		}
-		enumerator = this.lineProjectilesP2.GetEnumerator();
+		foreach (Projectile projectile in this.lineProjectilesP2)
 		{
-			while (enumerator.MoveNext())
-			{
-				Projectile projectile = enumerator.Current;
-				projectile.disable();
-			}
+			projectile.disable();
 		}
-		enumerator = this.springProjectiles.GetEnumerator();
+		foreach (Projectile current in this.springProjectiles)
 		{
-			while (enumerator.MoveNext())
-			{
-				Projectile current = enumerator.Current;
-				current.disable();
-			}
+			current.disable();
 		}
 	}
 	
@@ -315,6 +287,6 @@ public class BossDetoo : Boss {
 		{
 			this.tween.Kill();
 		}
-		this.tween = HOTween.To(this.trans, this.startDuration, (new TweenParms()).Prop("position", new PlugVector3Path(this.startPath, PathType.Curved)).Ease(EaseType.EaseOutSine).OnComplete(new TweenDelegate.TweenCallback(this.startMovingPath)));
+		this.tween = HOTween.To(this.trans, this.startDuration, (new TweenParms()).Prop("position", new PlugVector3Path(this.startPath, PathType.Curved)).Ease(EaseType.EaseOutSine).OnComplete(this.startMovingPath));
 	}
 }
