@@ -72,10 +72,6 @@ public class BossSpitter : Boss {
 	
 	private Transform lookAt;
 	
-	public BossSpitter()
-	{
-	}
-	
 	private void Start()
 	{
 		base.init();
@@ -98,26 +94,19 @@ public class BossSpitter : Boss {
 	
 	private IEnumerator coroutineFireballProjectile()
 	{
-		int i = 0;
-		for (; i < this.fireballAmount; i++)
+		for (int i = 0; i < this.fireballAmount; i++)
 		{
-			Transform[] array = this.spawnFireballProjectiles;
-			for (int k = 0; k < (int)array.Length; k++)
+			foreach (Transform spawn in this.spawnFireballProjectiles)
 			{
-				Transform transform = array[k];
-				List<Projectile>.Enumerator enumerator = this.fireballProjectiles.GetEnumerator();
+				foreach (Projectile current in this.fireballProjectiles)
 				{
-					while (enumerator.MoveNext())
+					if (current.gameObject.active)
 					{
-						Projectile current = enumerator.Current;
-						if (current.gameObject.active)
-						{
-							continue;
-						}
-						current.activate(transform);
-						yield return new WaitForSeconds(this.fireballTimeBetweenSpawns);		
-						break;
+						continue;
 					}
+					current.activate(spawn);
+					yield return new WaitForSeconds(this.fireballTimeBetweenSpawns);		
+					break;
 				}
 			}
 			
@@ -127,18 +116,15 @@ public class BossSpitter : Boss {
 	private IEnumerator coroutineBeamProjectile()
 	{
 		float startY = UnityEngine.Random.Range(425f, 560f);
-		int i = 0;
-		for (; i < 3; i++)
+		for (int i = 0; i < 3; i++)
 		{
-			List<Projectile>.Enumerator enumerator = this.beamProjectiles.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (Projectile current in this.beamProjectiles)
 			{
-				Projectile current = enumerator.Current;
 				if (current.gameObject.active)
 				{
 					continue;
 				}
-				this.transBeamSpawner.position = new Vector3(-20f, startY - (float)i * 180f, 0f);
+				this.transBeamSpawner.position = new Vector3(-20f, startY - i * 180f, 0f);
 				current.activate(this.transBeamSpawner);
 				yield return new WaitForSeconds(this.beamTimeBetweenSpawns);
 				break;
@@ -164,7 +150,7 @@ public class BossSpitter : Boss {
 	private void Update()
 	{
 		this.lookAt.position = Vector3.Lerp(this.lookAt.position, Player.i.trans.position, Time.deltaTime * 5f);
-		for (int i = 0; i < (int)this.spawnFireballProjectiles.Length; i++)
+		for (int i = 0; i < this.spawnFireballProjectiles.Length; i++)
 		{
 			float dx = this.lookAt.position.x - this.spawnFireballProjectiles[i].position.x;
 			float dy = this.lookAt.position.y - this.spawnFireballProjectiles[i].position.y;
@@ -179,7 +165,7 @@ public class BossSpitter : Boss {
 	
 	private void moveTopSpitters()
 	{
-		for (int i = 0; i < (int)this.pathTopSpitter1.Length; i++)
+		for (int i = 0; i < this.pathTopSpitter1.Length; i++)
 		{
 			this.pathTopSpitter1[i] = new Vector3(UnityEngine.Random.Range(70f, 210f), 0f, 0f);
 			this.pathTopSpitter2[i] = new Vector3(UnityEngine.Random.Range(270f, 410f), 0f, 0f);
@@ -191,11 +177,9 @@ public class BossSpitter : Boss {
 	private void setStartPositionLeafs()
 	{
 		this.transTopSpitters.position = this.startPath[0];
-		Transform[] transformArray = this.spittersLeaf;
-		for (int i = 0; i < (int)transformArray.Length; i++)
+		foreach (Transform leaf in this.spittersLeaf)
 		{
-			Transform transform = transformArray[i];
-			transform.localEulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(-20f, 20f));
+			leaf.localEulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(-20f, 20f));
 		}
 		this.spittersLeaf[0].localPosition = new Vector3(UnityEngine.Random.Range(80f, 200f), 0f, 0f);
 		this.spittersLeaf[1].localPosition = new Vector3(UnityEngine.Random.Range(280f, 400f), 0f, 0f);
@@ -249,10 +233,8 @@ public class BossSpitter : Boss {
 		this.CancelInvoke("startShootingBeams");
 		this.StopCoroutine("coroutineBeamProjectile");
 		
-		Tweener[] tweenerArray = this.tweenSpittersTop;
-		for (int i = 0; i < (int)tweenerArray.Length; i++)
+		foreach (Tweener tweener in this.tweenSpittersTop)
 		{
-			Tweener tweener = tweenerArray[i];
 			if (tweener != null)
 			{
 				tweener.Kill();
@@ -268,26 +250,18 @@ public class BossSpitter : Boss {
 	
 	public override void resetProjectiles()
 	{
-		List<Projectile>.Enumerator enumerator = this.fireballProjectiles.GetEnumerator();
+		foreach (Projectile current in this.fireballProjectiles)
 		{
-			while (enumerator.MoveNext())
-			{
-				Projectile current = enumerator.Current;
-				current.disable();
-			}
+			current.disable();
 		}
-		enumerator = this.beamProjectiles.GetEnumerator();
+		foreach (Projectile projectile in this.beamProjectiles)
 		{
-			while (enumerator.MoveNext())
-			{
-				Projectile projectile = enumerator.Current;
-				projectile.disable();
-			}
+			projectile.disable();
 		}
 	}
 	
 	public override void startMoving()
 	{
-		this.tween = HOTween.To(this.transTopSpitters, this.startDuration, (new TweenParms()).Prop("position", new PlugVector3Path(this.startPath, PathType.Curved)).Ease(EaseType.EaseOutQuad).OnComplete(new TweenDelegate.TweenCallback(this.startMovingPath)));
+		this.tween = HOTween.To(this.transTopSpitters, this.startDuration, (new TweenParms()).Prop("position", new PlugVector3Path(this.startPath, PathType.Curved)).Ease(EaseType.EaseOutQuad).OnComplete(this.startMovingPath));
 	}
 }
