@@ -45,10 +45,6 @@ public class BossTerrordax : Boss {
 	
 	private Transform lookAt;
 	
-	public BossTerrordax()
-	{
-	}
-
 	private void Start()
 	{
 		base.init();
@@ -69,16 +65,14 @@ public class BossTerrordax : Boss {
 	{
 		for (int i = 0; i < 4; i++)
 		{
-			List<ProjectilePulse>.Enumerator enumerator = this.pulseProjectiles.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (ProjectilePulse current in this.pulseProjectiles)
 			{
-				ProjectilePulse current = enumerator.Current;
 				if (current.gameObject.active)
 				{
 					continue;
 				}
 				
-				float posX = UnityEngine.Random.Range((float)(i * 120) + 10f, (float)((i+1) * 120) - 10f);
+				float posX = UnityEngine.Random.Range(i * 120 + 10f, (i+1) * 120 - 10f);
 				float targetY = 0f;
 				
 				if ((i & 1) == 0)
@@ -100,19 +94,15 @@ public class BossTerrordax : Boss {
 	private void shootEnergyProjectile()
 	{
 		this.flashEyes();
-		Transform[] transformArray = this.spawnEnergyProjectile;
-		for (int i = 0; i < (int)transformArray.Length; i++)
+		foreach (Transform spawn in this.spawnEnergyProjectile)
 		{
-			Transform transform = transformArray[i];
-			List<Projectile>.Enumerator enumerator = this.energyProjectiles.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (Projectile current in this.energyProjectiles)
 			{
-				Projectile current = enumerator.Current;
 				if (current.gameObject.active)
 				{
 					continue;
 				}
-				current.activate(transform);
+				current.activate(spawn);
 				break;
 			}
 		}
@@ -191,27 +181,19 @@ public class BossTerrordax : Boss {
 	
 	public override void resetProjectiles()
 	{
-		List<ProjectilePulse>.Enumerator enumerator = this.pulseProjectiles.GetEnumerator();
+		foreach (ProjectilePulse current in this.pulseProjectiles)
 		{
-			while (enumerator.MoveNext())
-			{
-				ProjectilePulse current = enumerator.Current;
-				current.disable();
-				current.disableProjectiles();
-			}
+			current.disable();
+			current.disableProjectiles();
 		}
-		List<Projectile>.Enumerator energyEnumerator = this.energyProjectiles.GetEnumerator();
+		foreach (Projectile projectile in this.energyProjectiles)
 		{
-			while (energyEnumerator.MoveNext())
-			{
-				Projectile projectile = energyEnumerator.Current;
-				projectile.disable();
-			}
+			projectile.disable();
 		}
 	}
 	
 	public override void startMoving()
 	{
-		this.tween = HOTween.To(this.trans, this.startDuration, (new TweenParms()).Prop("position", new PlugVector3Path(this.startPath, PathType.Curved).LookAt(this.lookAt)).Ease(EaseType.EaseOutQuad).OnComplete(new TweenDelegate.TweenCallback(this.startMovingPath)));
+		this.tween = HOTween.To(this.trans, this.startDuration, (new TweenParms()).Prop("position", new PlugVector3Path(this.startPath, PathType.Curved).LookAt(this.lookAt)).Ease(EaseType.EaseOutQuad).OnComplete(this.startMovingPath));
 	}
 }
