@@ -160,7 +160,7 @@ public class BossArana : Boss {
 		float yPos = Random.Range(110f, 450f);
 		// The thread's Y scale is the drop length divided by 32. With startPosition.y 800 and yPos
 		// 450 it is 350/32, about 10.9.
-		float scale = ((float)startPosition.y - yPos)/32;
+		float scale = (startPosition.y - yPos)/32;
 		tweenSpider = HOTween.To(spider,fallSpeed,new TweenParms().Prop("position",new PlugVector3Y(yPos)).Ease(EaseType.EaseOutBack).OnComplete(moveSpiderUp));
 		tweenSpiderLine = HOTween.To(spiderLine,fallSpeed,new TweenParms().Prop("scale",new PlugVector3Y(scale)).Ease(EaseType.EaseOutBack));
 	}
@@ -171,7 +171,7 @@ public class BossArana : Boss {
 			shootHomingProjectile();
 		shootWebProjectile(spider);
 		float yPos = 700;
-		float scale = ((float)startPosition.y - yPos)/32;
+		float scale = (startPosition.y - yPos)/32;
 		// The climb takes 0.4 of the fall time. It waits webProjectile.speed first, the same
 		// length as the eye flash started by shootWebProjectile.
 		tweenSpider = HOTween.To(spider,fallSpeed*0.4f,
@@ -324,7 +324,7 @@ public class BossArana : Boss {
 		// The thread starts with zero Y scale and grows while the spider rises. The boss becomes
 		// hittable after startDuration, when the climb ends.
 		spiderLine.scale = new Vector3(spiderLine.scale.x,0,1);
-		float scale =  ((float)startPosition.y - 700)/32;
+		float scale =  (startPosition.y - 700)/32;
 		tweenSpider = HOTween.To(spider,startDuration,
 								new TweenParms().Prop("position",new PlugVector3Y(700)).Ease(EaseType.EaseOutBack).OnComplete(moveSpiderVertical)
 								);

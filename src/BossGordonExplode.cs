@@ -37,10 +37,10 @@ public class BossGordonExplode : Projectile
 	
 		private	void	explode(){
 			
-			float _anglePercentage	=	360f/(float)projectiles.Count;
+			float _angleStep	=	360f/projectiles.Count;
 			
 			for(int i = 0; i < projectiles.Count; i++){
-				spawn.localEulerAngles		=	new Vector3(0,0,_anglePercentage * (float)i);
+				spawn.localEulerAngles		=	new Vector3(0,0,_angleStep * i);
 				foreach(Projectile _p in projectiles)
 					if(!_p.gameObject.active){
 						_p.activate(spawn);

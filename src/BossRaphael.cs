@@ -190,7 +190,7 @@ public class BossRaphael : Boss {
 
 				if(!p.gameObject.active) {
 
-					Vector3 endPos = trans.TransformPoint(0f, (float)i * -117.0f, 0f);
+					Vector3 endPos = trans.TransformPoint(0f, i * -117.0f, 0f);
 
 					p.activate(spawnLineLeftProjectile, endPos, projSpeed, projDelay);
 
@@ -234,7 +234,7 @@ public class BossRaphael : Boss {
 
 				if(!p.gameObject.active) {
 
-					Vector3 endPos = trans.TransformPoint(0f, (float)(i * -117.0f - 58.5f), 0f);
+					Vector3 endPos = trans.TransformPoint(0f, i * -117.0f - 58.5f, 0f);
 
 					p.activate(spawnLineRightProjectile, endPos, projSpeed, projDelay);
 
