@@ -7,12 +7,9 @@ using Holoville.HOTween.Plugins.Core;
 
 public class BossFour : Boss
 {
-	private float timeBuildup
-	;
-	private float chargeSpeed
-	;
-	private float timeBetweenCharges
-	;
+	private float timeBuildup;
+	private float chargeSpeed;
+	private float timeBetweenCharges;
 
 	float timeBetweenChargesP1 = 2.7f;
 	float timeBetweenChargesP2 = 2.3f;
