@@ -222,16 +222,16 @@ public class BossDracaris : Boss {
 
 
 	private void animateToP2() {
-		Vector3[] test = new Vector3[2];
-		test[0] = trans.position;
-		test[1] = positionP2;
+		Vector3[] pathToP2 = new Vector3[2];
+		pathToP2[0] = trans.position;
+		pathToP2[1] = positionP2;
 
 		// Kills the looping phase-one path first; otherwise two tweens would drive the same
 		// position.
 		tween.Kill();
 		// A two-point path from the current position to positionP2 that takes one second and then
 		// calls startP2.
-		tween = HOTween.To(trans, 1f, new TweenParms().Prop("position", new PlugVector3Path(test).LookAt(lookAt))
+		tween = HOTween.To(trans, 1f, new TweenParms().Prop("position", new PlugVector3Path(pathToP2).LookAt(lookAt))
 		                   .Ease(EaseType.EaseOutQuad)
 		                   .OnComplete(startP2));
 	}
@@ -239,12 +239,12 @@ public class BossDracaris : Boss {
 	private void startP2() {
 		InvokeRepeating("shootFlareProjectile", 0.01f, flareShootRateP2);
 
-		Vector3[] test = new Vector3[2];
-		test[0] = trans.position;
+		Vector3[] bobPath = new Vector3[2];
+		bobPath[0] = trans.position;
 		// Bobs 50 units down and back forever around the hover point.
-		test[1] = trans.position - new Vector3(0, 50, 0);
+		bobPath[1] = trans.position - new Vector3(0, 50, 0);
 		tween.Kill();
-		tween = HOTween.To(trans, pathSpeedP2, new TweenParms().Prop("position", new PlugVector3Path(test).LookAt(lookAt))
+		tween = HOTween.To(trans, pathSpeedP2, new TweenParms().Prop("position", new PlugVector3Path(bobPath).LookAt(lookAt))
 		                   .Loops(-1, LoopType.YoyoInverse)
 		                   .Ease(EaseType.EaseOutQuad));
 	}

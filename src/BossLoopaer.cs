@@ -49,7 +49,7 @@ public class BossLoopaer : Boss
 	
 	float pathSpeed = 4;
 	
-	Vector3[] random = new Vector3[2];
+	Vector3[] mainBodyPath = new Vector3[2];
 	
 	Transform lookAt;
 
@@ -104,10 +104,10 @@ public class BossLoopaer : Boss
 	/// </summary>
 	void moveMainBody()
 	{
-		random[0] = mainBody.localPosition;
-		random[1] = Random.insideUnitCircle*130;
+		mainBodyPath[0] = mainBody.localPosition;
+		mainBodyPath[1] = Random.insideUnitCircle*130;
 		tweenMainBodyMove = HOTween.To(mainBody,1f,new TweenParms()
-			.Prop("localPosition",new PlugVector3Path(random,PathType.Curved).LookAt(lookAt)).Ease(EaseType.EaseOutQuad)
+			.Prop("localPosition",new PlugVector3Path(mainBodyPath,PathType.Curved).LookAt(lookAt)).Ease(EaseType.EaseOutQuad)
 			.OnComplete(moveMainBody));
 	}
 	

@@ -104,17 +104,17 @@ public class BossPreybox : Boss{
 		}
 	}
 	
-	void reshuffle(Vector3[] texts)
+	void reshuffle(Vector3[] vectors)
     {
         // Knuth shuffle algorithm
-        for (int t = 0; t < texts.Length; t++ )
+        for (int t = 0; t < vectors.Length; t++ )
         {
-            Vector3 tmp = texts[t];
+            Vector3 tmp = vectors[t];
             // The integer Random.Range excludes its maximum, so r runs from t to Length − 1 and
             // every ordering is equally likely.
-            int r = Random.Range(t, texts.Length);
-            texts[t] = texts[r];
-            texts[r] = tmp;
+            int r = Random.Range(t, vectors.Length);
+            vectors[t] = vectors[r];
+            vectors[r] = tmp;
         }
     }
 	

@@ -123,12 +123,12 @@ public class BossRainmaker : Boss {
 	/// Shuffles the array in place by swapping each slot t with a random slot from t to the end;
 	/// integer Random.Range excludes its upper bound.
 	/// </summary>
-	void reshuffle(Transform[] texts) {
-		for (int t = 0; t < texts.Length; t++) {
-			Transform tmp = texts[t];
-			int r = UnityEngine.Random.Range(t, texts.Length);
-			texts[t] = texts[r];
-			texts[r] = tmp;
+	void reshuffle(Transform[] spawns) {
+		for (int t = 0; t < spawns.Length; t++) {
+			Transform tmp = spawns[t];
+			int r = UnityEngine.Random.Range(t, spawns.Length);
+			spawns[t] = spawns[r];
+			spawns[r] = tmp;
 		}
 	}
 	

@@ -149,14 +149,14 @@ public class BossTheStorm : Boss {
 		}
 	}
 	
-	void reshuffle(Transform[] texts) {
+	void reshuffle(Transform[] spawns) {
 		// Knuth shuffle algorithm
-		for (int t = 0; t < texts.Length; t++ )
+		for (int t = 0; t < spawns.Length; t++ )
 		{
-			Transform tmp = texts[t];
-			int r = UnityEngine.Random.Range(t, texts.Length);
-			texts[t] = texts[r];
-			texts[r] = tmp;
+			Transform tmp = spawns[t];
+			int r = UnityEngine.Random.Range(t, spawns.Length);
+			spawns[t] = spawns[r];
+			spawns[r] = tmp;
 		}
 	}
 	
