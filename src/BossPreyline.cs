@@ -101,27 +101,27 @@ public class BossPreyline : Boss {
 	/// reverse. Their schedules are offset by one second, so the two directions alternate.
 	/// </summary>
 	void shootLineProjectile1() {
-		foreach (ProjectileLaserLine _prefabLine in lineProjectiles1) {
-			if (!_prefabLine.gameObject.active) {
-				_prefabLine.activate(spawnLineProjectile[0], spawnLineProjectile[1]);
+		foreach (ProjectileLaserLine _line in lineProjectiles1) {
+			if (!_line.gameObject.active) {
+				_line.activate(spawnLineProjectile[0], spawnLineProjectile[1]);
 				break;
 			}
 		}
 	}
 	
 	void shootLineProjectile2() {
-		foreach (ProjectileLaserLine _prefabLine in lineProjectiles2) {
-			if (!_prefabLine.gameObject.active) {
-				_prefabLine.activate(spawnLineProjectile[1], spawnLineProjectile[0]);
+		foreach (ProjectileLaserLine _line in lineProjectiles2) {
+			if (!_line.gameObject.active) {
+				_line.activate(spawnLineProjectile[1], spawnLineProjectile[0]);
 				break;
 			}
 		}
 	}
 	
 	void shootEyeProjectile() {
-		foreach (Projectile _prefabEye in eyeProjectiles) {
-			if (!_prefabEye.gameObject.active) {
-				_prefabEye.activate(spawnEyeProjectile);
+		foreach (Projectile _eye in eyeProjectiles) {
+			if (!_eye.gameObject.active) {
+				_eye.activate(spawnEyeProjectile);
 				break;
 			}
 		}
@@ -139,9 +139,9 @@ public class BossPreyline : Boss {
 	/// </summary>
 	IEnumerator coroutineTailProjectile() {
 		foreach (Transform _spawn in spawnTailProjectile) {
-			foreach (Projectile _prefab in tailProjectiles) {
-				if (!_prefab.gameObject.active) {
-					_prefab.activate(_spawn);
+			foreach (Projectile _projectile in tailProjectiles) {
+				if (!_projectile.gameObject.active) {
+					_projectile.activate(_spawn);
 					yield return new WaitForSeconds(spawnTimeBetween);
 					break;
 				}
@@ -260,17 +260,17 @@ public class BossPreyline : Boss {
 	
 	public override void resetProjectiles() {
 		
-		foreach (Projectile _prefab in lineProjectiles1)
-			_prefab.disable();
+		foreach (Projectile _projectile in lineProjectiles1)
+			_projectile.disable();
 		
-		foreach (Projectile _prefab in lineProjectiles2)
-			_prefab.disable();
+		foreach (Projectile _projectile in lineProjectiles2)
+			_projectile.disable();
 		
-		foreach (Projectile _prefab in tailProjectiles)
-			_prefab.disable();
+		foreach (Projectile _projectile in tailProjectiles)
+			_projectile.disable();
 		
-		foreach (Projectile _prefab in eyeProjectiles)
-			_prefab.disable();
+		foreach (Projectile _projectile in eyeProjectiles)
+			_projectile.disable();
 		
 		// Returns the parent to its unrotated phase-one pose for the next fight.
 		rotatingParent.localRotation = Quaternion.identity;

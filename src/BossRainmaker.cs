@@ -78,12 +78,12 @@ public class BossRainmaker : Boss {
 	
 	void shootRaindrop() {
 		
-		foreach (ProjectileOnlyY _prefab in raindropProjectiles) {
-			if (!_prefab.gameObject.active) {
+		foreach (ProjectileOnlyY _projectile in raindropProjectiles) {
+			if (!_projectile.gameObject.active) {
 				// Each drop starts at the current spawn point shifted by a random x offset in
 				// [-12, 12]. If no pooled drop is free, the shot is skipped but rainCounter still
 				// advances.
-				_prefab.activate(spawnRaindrops[rainCounter].position + new Vector3(UnityEngine.Random.Range(-12.0f, 12.0f), 0,0));
+				_projectile.activate(spawnRaindrops[rainCounter].position + new Vector3(UnityEngine.Random.Range(-12.0f, 12.0f), 0,0));
 				break;
 			}
 		}
@@ -109,9 +109,9 @@ public class BossRainmaker : Boss {
 		
 		spawnLightning.eulerAngles = new Vector3(0, 0, _deg);
 		
-		foreach (Projectile _prefab in lightningProjectiles) {
-			if (!_prefab.gameObject.active) {
-				_prefab.activate(spawnLightning);
+		foreach (Projectile _projectile in lightningProjectiles) {
+			if (!_projectile.gameObject.active) {
+				_projectile.activate(spawnLightning);
 				break;
 			}
 		}
@@ -250,11 +250,11 @@ public class BossRainmaker : Boss {
 	
 	public override void resetProjectiles() {
 		
-		foreach (Projectile _prefab in raindropProjectiles)
-			_prefab.disable();
+		foreach (Projectile _projectile in raindropProjectiles)
+			_projectile.disable();
 		
-		foreach (Projectile _prefab in lightningProjectiles)
-			_prefab.disable();
+		foreach (Projectile _projectile in lightningProjectiles)
+			_projectile.disable();
 		
 	}
 	

@@ -80,29 +80,29 @@ public class BossSvalors : Boss {
 	
 	
 	void shootMainProjectile1() {
-		foreach (Projectile _prefab in mainProjectiles) {
-			if (!_prefab.gameObject.active) {
-				_prefab.activate(spawnMainProjectile1);
+		foreach (Projectile _projectile in mainProjectiles) {
+			if (!_projectile.gameObject.active) {
+				_projectile.activate(spawnMainProjectile1);
 				break;
 			}
 		}
 	}
 	
 	void shootMainProjectile2() {
-		foreach (Projectile _prefab in mainProjectiles) {
-			if (!_prefab.gameObject.active) {
-				_prefab.activate(spawnMainProjectile2);
+		foreach (Projectile _projectile in mainProjectiles) {
+			if (!_projectile.gameObject.active) {
+				_projectile.activate(spawnMainProjectile2);
 				break;
 			}
 		}
 	}
 	
 	void shootConnectProjectile() {
-		foreach (ProjectileConnect _prefab in connectProjectiles) {
-			if (!_prefab.gameObject.active) {
+		foreach (ProjectileConnect _projectile in connectProjectiles) {
+			if (!_projectile.gameObject.active) {
 				// Each connect shot is given spawnConnectProjectile and svalor2's transform, and
 				// fires every connectShootRate (0.3 s) from phase two on.
-				_prefab.activate(spawnConnectProjectile, svalor2);
+				_projectile.activate(spawnConnectProjectile, svalor2);
 				break;
 			}
 		}
@@ -301,11 +301,11 @@ public class BossSvalors : Boss {
 	
 	public override void resetProjectiles() {
 		
-		foreach (Projectile _prefab in mainProjectiles)
-			_prefab.disable();
+		foreach (Projectile _projectile in mainProjectiles)
+			_projectile.disable();
 		
-		foreach (Projectile _prefab in connectProjectiles)
-			_prefab.disable();
+		foreach (Projectile _projectile in connectProjectiles)
+			_projectile.disable();
 	}
 	
 
