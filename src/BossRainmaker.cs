@@ -78,12 +78,12 @@ public class BossRainmaker : Boss {
 	
 	void shootRaindrop() {
 		
-		foreach (ProjectileOnlyY _prefab in raindropProjectiles) {
-			if (!_prefab.gameObject.active) {
+		foreach (ProjectileOnlyY _projectile in raindropProjectiles) {
+			if (!_projectile.gameObject.active) {
 				// Each drop starts at the current spawn point shifted by a random x offset in
 				// [-12, 12]. If no pooled drop is free, the shot is skipped but rainCounter still
 				// advances.
-				_prefab.activate(spawnRaindrops[rainCounter].position + new Vector3(UnityEngine.Random.Range(-12.0f, 12.0f), 0,0));
+				_projectile.activate(spawnRaindrops[rainCounter].position + new Vector3(UnityEngine.Random.Range(-12.0f, 12.0f), 0,0));
 				break;
 			}
 		}
@@ -105,13 +105,13 @@ public class BossRainmaker : Boss {
 		// Atan2 gives radians, which are scaled to degrees and then turned a quarter turn so the
 		// spawn's z angle points at the player. For a player straight below the boss, atan2 gives
 		// -90 degrees and the z angle becomes 0.
-		float _deg = Mathf.Atan2(_yDif, _xDif) * 57.29578f + 90;
+		float _deg = Mathf.Atan2(_yDif, _xDif) * Mathf.Rad2Deg + 90;
 		
 		spawnLightning.eulerAngles = new Vector3(0, 0, _deg);
 		
-		foreach (Projectile _prefab in lightningProjectiles) {
-			if (!_prefab.gameObject.active) {
-				_prefab.activate(spawnLightning);
+		foreach (Projectile _projectile in lightningProjectiles) {
+			if (!_projectile.gameObject.active) {
+				_projectile.activate(spawnLightning);
 				break;
 			}
 		}
@@ -123,12 +123,12 @@ public class BossRainmaker : Boss {
 	/// Shuffles the array in place by swapping each slot t with a random slot from t to the end;
 	/// integer Random.Range excludes its upper bound.
 	/// </summary>
-	void reshuffle(Transform[] texts) {
-		for (int t = 0; t < texts.Length; t++) {
-			Transform tmp = texts[t];
-			int r = UnityEngine.Random.Range(t, texts.Length);
-			texts[t] = texts[r];
-			texts[r] = tmp;
+	void reshuffle(Transform[] spawns) {
+		for (int t = 0; t < spawns.Length; t++) {
+			Transform tmp = spawns[t];
+			int r = UnityEngine.Random.Range(t, spawns.Length);
+			spawns[t] = spawns[r];
+			spawns[r] = tmp;
 		}
 	}
 	
@@ -250,11 +250,11 @@ public class BossRainmaker : Boss {
 	
 	public override void resetProjectiles() {
 		
-		foreach (Projectile _prefab in raindropProjectiles)
-			_prefab.disable();
+		foreach (Projectile _projectile in raindropProjectiles)
+			_projectile.disable();
 		
-		foreach (Projectile _prefab in lightningProjectiles)
-			_prefab.disable();
+		foreach (Projectile _projectile in lightningProjectiles)
+			_projectile.disable();
 		
 	}
 	
